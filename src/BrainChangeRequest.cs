@@ -1,0 +1,8 @@
+/// <summary>
+/// Sends one user's brain score change as a plain int.
+/// </summary>
+public class BrainChangeRequest
+{
+    public string userid;
+    public int brainChange;    
+}

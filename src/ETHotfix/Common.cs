@@ -1,0 +1,6 @@
+namespace ETHotfix
+{
+    public class Common
+    {
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Only userid is sent; all grades come back together.
+/// </summary>
+public class GetAllGradeRequest
+{
+    public string userid;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Only userid is sent; the reply lists UserScore entries.
+/// </summary>
+public class GetAllSatageInfoRequest
+{
+    public string userid;
+}

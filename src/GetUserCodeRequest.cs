@@ -1,0 +1,7 @@
+/// <summary>
+/// Asks for the user code of one userid.
+/// </summary>
+public class GetUserCodeRequest
+{
+    public string userid;
+}

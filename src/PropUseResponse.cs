@@ -1,0 +1,8 @@
+/// <summary>
+/// Reply to PropUseRequest, with only a status code and message.
+/// </summary>
+public class PropUseResponse
+{
+    public int code;
+    public string text;
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using ETHotfix;
+
+/// <summary>
+/// Has no behaviour; Start and Update are empty.
+/// </summary>
+public class T29L3Door : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
