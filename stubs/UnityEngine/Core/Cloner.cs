@@ -125,6 +125,35 @@ namespace UnityEngine
             return t.IsSerializable || t.GetCustomAttribute<SerializableAttribute>() != null;
         }
 
+        /// <summary>
+        /// As Unity's serializer does for a new component: a null serialized field of a
+        /// [Serializable] class gets a new instance, a null array or list an empty one.
+        /// </summary>
+        internal static void InitSerializedDefaults(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                if (f.GetValue(target) != null) continue;
+                Type ft = f.FieldType;
+                if (ft.IsArray)
+                {
+                    f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                }
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    f.SetValue(target, Activator.CreateInstance(ft));
+                }
+                else if (ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && !IsEngineType(ft)
+                    && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                {
+                    object value = Activator.CreateInstance(ft, true);
+                    f.SetValue(target, value);
+                    InitSerializedDefaults(value, depth + 1);
+                }
+            }
+        }
+
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
             foreach (FieldInfo f in SerializedFields(src.GetType()))

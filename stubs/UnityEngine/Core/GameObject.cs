@@ -109,6 +109,7 @@ namespace UnityEngine
                 return transformComponent;
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
+            Cloner.InitSerializedDefaults(c);
             AttachComponent(c);
             EngineLoop.ComponentAdded(c);
             return c;
