@@ -45,6 +45,10 @@ public class AppConfig
     /// 角色
     /// </summary>
     public static string role = "guest";
+    /// <summary>
+    /// 鉴权和支付回调里的产品序号，0为渠道默认产品
+    /// </summary>
+    public static int payIndex = 0;
 }
 public class ArrayTool
 {

@@ -15,5 +15,7 @@ public class Singleton<T> where T : new()
             }
             return instance;
         }
+        //置为 null 后下次访问重新创建
+        set { instance = value; }
     }
 }
