@@ -519,5 +519,46 @@ namespace ETHotfix
         {
             StopAllCoroutines();
         }
+
+        /// <summary>
+        /// 下载一组声音，返回的进度（0..100）随每个声音下载完成而增加
+        /// </summary>
+        public SoundsLoadingInfo DownloadSounds(string[] soundNames)
+        {
+            SoundsLoadingInfo info = new SoundsLoadingInfo(soundNames == null ? 0 : soundNames.Length);
+            if (soundNames != null)
+            {
+                for (int i = 0; i < soundNames.Length; i++)
+                {
+                    DownLoadSoundAsset(soundNames[i], info.AddLoaded);
+                }
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// 一组声音的下载进度
+        /// </summary>
+        public class SoundsLoadingInfo
+        {
+            public int total;
+            public int loaded;
+            /// <summary>
+            /// 0..100，没有要下载的声音时为100
+            /// </summary>
+            public int progress;
+
+            public SoundsLoadingInfo(int total)
+            {
+                this.total = total;
+                progress = total <= 0 ? 100 : 0;
+            }
+
+            public void AddLoaded()
+            {
+                loaded++;
+                progress = total <= 0 ? 100 : Mathf.Min(100, loaded * 100 / total);
+            }
+        }
     }
 }
