@@ -275,6 +275,22 @@ namespace UnityEngine
         public int samples { get; internal set; } = 44100;
         public int channels { get; internal set; } = 1;
         public int frequency { get; internal set; } = 44100;
+        public AudioDataLoadState loadState { get; private set; } = AudioDataLoadState.Loaded;
+        public AudioClipLoadType loadType { get; internal set; }
+        public bool preloadAudioData { get; internal set; } = true;
+        public bool loadInBackground { get; internal set; }
+
+        public bool LoadAudioData()
+        {
+            loadState = AudioDataLoadState.Loaded;
+            return true;
+        }
+
+        public bool UnloadAudioData()
+        {
+            loadState = AudioDataLoadState.Unloaded;
+            return true;
+        }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {

@@ -54,11 +54,20 @@ namespace UnityEngine
         internal static void BeginAsset() { creatingAssetDepth++; }
         internal static void EndAsset() { creatingAssetDepth--; }
 
+        /// <summary>Called at the start of each frame; engine parts without scripts (web requests, video) finish their work here.</summary>
+        internal static event Action FrameStarted;
+
         /// <summary>Runs one frame of the player loop.</summary>
         public static void Frame()
         {
             Time.Advance(FrameSeconds);
             Input.NextFrame();
+            Action hooks = FrameStarted;
+            if (hooks != null)
+            {
+                try { hooks(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
             RunStarts();
             CallAll("FixedUpdate");
             RunStarts();
