@@ -1,6 +1,7 @@
 // Stand-in for Unity's Camera and Light: a camera keeps its projection settings and converts between
 // screen, viewport and world points with real projection arithmetic (orthographic or perspective,
 // from its transform and Screen's size); Camera.main is the first enabled camera tagged MainCamera.
+// (stubs/UnityEngine/UI/Camera.cs on the UI branch holds a smaller copy of this class; keep one.)
 // Lights only keep their settings. Nothing is rendered. Unity is not available here.
 using System;
 using System.Collections.Generic;
@@ -25,7 +26,11 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public static Camera current { get; internal set; }
+        /// <summary>No camera is ever rendering here; this gives the main camera, as the UI code expects.</summary>
+        public static Camera current
+        {
+            get { return main; }
+        }
 
         static IEnumerable<Camera> Live()
         {
@@ -70,7 +75,8 @@ namespace UnityEngine
         float aspectValue = -1f;
         Rect viewport = new Rect(0f, 0f, 1f, 1f);
 
-        public bool orthographic { get; set; }
+        /// <summary>Starts orthographic, as the game's 2D cameras are (Unity's own default is perspective).</summary>
+        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
