@@ -1,0 +1,62 @@
+// Stand-in for Unity's UnityEngine.UI.Button: onClick is invoked by OnPointerClick (left button)
+// and OnSubmit when the button is active and interactable, as in Unity. Unity is not available here.
+using System;
+using System.Collections;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField]
+        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        protected Button()
+        {
+        }
+
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
+        }
+
+        void Press()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            m_OnClick.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            Press();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            Press();
+            if (!IsActive() || !IsInteractable()) return;
+            DoStateTransition(SelectionState.Pressed, false);
+            StartCoroutine(OnFinishSubmit());
+        }
+
+        IEnumerator OnFinishSubmit()
+        {
+            float fadeTime = colors.fadeDuration;
+            float elapsedTime = 0f;
+            while (elapsedTime < fadeTime)
+            {
+                elapsedTime += Time.unscaledDeltaTime;
+                yield return null;
+            }
+            DoStateTransition(currentSelectionState, false);
+        }
+    }
+}
