@@ -43,6 +43,9 @@ namespace UnityEngine
         /// <summary>Simulated seconds that one frame lasts before timeScale.</summary>
         public static float FrameSeconds = 1f / 30f;
 
+        /// <summary>Raised once per frame after Update and before Invoke and coroutines (tween plug-ins run here).</summary>
+        public static event Action FrameUpdate;
+
         /// <summary>Real milliseconds to sleep after each frame (0 runs frames as fast as possible).</summary>
         public static int SleepMillisecondsPerFrame;
 
@@ -63,12 +66,27 @@ namespace UnityEngine
             CallAll("FixedUpdate");
             RunStarts();
             CallAll("Update");
+            RaiseFrameUpdate();
             RunInvokes();
             ResumeCoroutines(false);
             CallAll("LateUpdate");
             ResumeCoroutines(true);
             RunDestroys();
             if (SleepMillisecondsPerFrame > 0) System.Threading.Thread.Sleep(SleepMillisecondsPerFrame);
+        }
+
+        static void RaiseFrameUpdate()
+        {
+            Action handlers = FrameUpdate;
+            if (handlers == null) return;
+            try
+            {
+                handlers();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         /// <summary>Runs frames until the count is reached or until returns true.</summary>
