@@ -230,6 +230,42 @@ namespace DG.Tweening
         public static int Restart(object targetOrId, bool includeDelay = true, float changeDelayTo = -1f) { return ForEach(targetOrId, false, t => t.RestartInternal(includeDelay, changeDelayTo)); }
         public static int RestartAll(bool includeDelay = true) { return ForEach(null, true, t => t.RestartInternal(includeDelay, -1f)); }
 
+        static int ForEach(object target, object id, Action<Tween> action)
+        {
+            if (target == null || id == null) return 0;
+            int n = 0;
+            foreach (Tween t in TweenManager.Matching(id))
+            {
+                if (!t.active || !ReferenceEquals(t.target, target) || !TweenManager.MatchesId(t, id)) continue;
+                action(t);
+                n++;
+            }
+            return n;
+        }
+
+        public static int Play(object target, object id) { return ForEach(target, id, t => t.PlayInternal()); }
+        public static int Pause(object target, object id) { return ForEach(target, id, t => t.PauseInternal()); }
+        public static int Restart(object target, object id, bool includeDelay = true, float changeDelayTo = -1f) { return ForEach(target, id, t => t.RestartInternal(includeDelay, changeDelayTo)); }
+        public static int Complete(object target, object id, bool withCallbacks = false) { return ForEach(target, id, t => t.CompleteInternal(true)); }
+
+        public static int PlayForward(object target, object id)
+        {
+            return ForEach(target, id, t =>
+            {
+                t.isBackwards = false;
+                t.PlayInternal();
+            });
+        }
+
+        public static int PlayBackwards(object target, object id)
+        {
+            return ForEach(target, id, t =>
+            {
+                t.isBackwards = true;
+                t.PlayInternal();
+            });
+        }
+
         public static int PlayForward(object targetOrId)
         {
             return ForEach(targetOrId, false, t =>
@@ -322,6 +358,14 @@ namespace DG.Tweening.Core
         internal static void Remove(Tween t)
         {
             tweens.Remove(t);
+        }
+
+        internal static bool MatchesId(Tween t, object id)
+        {
+            if (t.id != null && t.id.Equals(id)) return true;
+            if (t.stringId != null && id is string s && t.stringId == s) return true;
+            if (t.intId != -999 && id is int i && t.intId == i) return true;
+            return false;
         }
 
         internal static bool Matches(Tween t, object targetOrId)

@@ -442,3 +442,55 @@ namespace DG.Tweening.Plugins
         }
     }
 }
+
+namespace DG.Tweening.Plugins
+{
+    /// <summary>Text typed over time: the end text replaces the start text one character after another (DOText).</summary>
+    public class StringPlugin : ABSTweenPlugin<string, string, StringOptions>
+    {
+        internal static readonly StringPlugin Instance = new StringPlugin();
+
+        internal override string ConvertToStartValue(TweenerCore<string, string, StringOptions> t, string value) { return value ?? ""; }
+        internal override void SetRelativeEndValue(TweenerCore<string, string, StringOptions> t) { t.endValue = t.startValue + t.endValue; }
+        internal override void SetChangeValue(TweenerCore<string, string, StringOptions> t) { t.changeValue = t.endValue; }
+
+        internal override void EvaluateAndApply(TweenerCore<string, string, StringOptions> t, float eased, int increments)
+        {
+            string start = t.startValue ?? "";
+            string end = t.endValue ?? "";
+            int shown = (int)Math.Round(end.Length * Mathf.Clamp01(eased));
+            if (shown >= end.Length)
+            {
+                t.setter(end);
+                return;
+            }
+            string rest = "";
+            if (t.plugOptions.scrambleMode != ScrambleMode.None)
+            {
+                char[] pool = ScramblePool(t.plugOptions);
+                char[] chars = new char[end.Length - shown];
+                for (int i = 0; i < chars.Length; i++) chars[i] = pool[UnityEngine.Random.Range(0, pool.Length)];
+                rest = new string(chars);
+            }
+            else if (start.Length > shown)
+            {
+                rest = start.Substring(shown);
+            }
+            t.setter(end.Substring(0, shown) + rest);
+        }
+
+        static char[] ScramblePool(StringOptions o)
+        {
+            switch (o.scrambleMode)
+            {
+                case ScrambleMode.Uppercase: return "ABCDEFGHIJKLMNOPQRSTUVWXYZ".ToCharArray();
+                case ScrambleMode.Lowercase: return "abcdefghijklmnopqrstuvwxyz".ToCharArray();
+                case ScrambleMode.Numerals: return "0123456789".ToCharArray();
+                case ScrambleMode.Custom:
+                    if (o.scrambledChars != null && o.scrambledChars.Length > 0) return o.scrambledChars;
+                    break;
+            }
+            return "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789".ToCharArray();
+        }
+    }
+}

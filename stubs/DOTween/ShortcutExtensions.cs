@@ -1,6 +1,7 @@
 // Stand-in for DOTween's ShortcutExtensions: the DOxxx tweens on Transform (move, rotate, scale,
-// shake, jump, path, blendable moves and rotations) that write the real Transform fields, and the
-// DOKill/DOPause/... controls on a component by target. DOTween is not available here.
+// shake, jump, path, blendable moves and rotations) and Material (color, fade) that write the real
+// fields, and the DOKill/DOPause/... controls on a component by target. DOTween is not available
+// here.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins;
 using DG.Tweening.Plugins.Core.PathCore;
@@ -283,6 +284,20 @@ namespace DG.Tweening
         {
             TweenerCore<Vector3, Path, PathOptions> t = DOTween.ApplyTo(PathPlugin.Instance, () => target.localPosition, x => target.localPosition = x, new Path(pathType, path, resolution, gizmoColor), duration);
             t.plugOptions.mode = pathMode;
+            return Targeted(t, target);
+        }
+
+        // ---- material ----
+
+        public static TweenerCore<Color, Color, ColorOptions> DOColor(this Material target, Color endValue, float duration)
+        {
+            TweenerCore<Color, Color, ColorOptions> t = DOTween.ApplyTo(ColorPlugin.Instance, () => target.color, x => target.color = x, endValue, duration);
+            return Targeted(t, target);
+        }
+
+        public static TweenerCore<Color, Color, ColorOptions> DOFade(this Material target, float endValue, float duration)
+        {
+            TweenerCore<Color, Color, ColorOptions> t = DOTween.ToAlpha(() => target.color, x => target.color = x, endValue, duration);
             return Targeted(t, target);
         }
 
