@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public static class ShortcutExtensions46
+    public static partial class ShortcutExtensions46
     {
         static TweenerCore<Vector2, Vector2, VectorOptions> AnchorTween(RectTransform target, Vector2 endValue, float duration, bool snapping, AxisConstraint axis)
         {
