@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Spine.Unity
 {
     [RequireComponent(typeof(RectTransform))]
-    [DisallowMultipleComponent]
+    [DisallowMultipleComponentAttribute]
     public class BoneFollowerGraphic : MonoBehaviour
     {
         public SkeletonGraphic skeletonGraphic;

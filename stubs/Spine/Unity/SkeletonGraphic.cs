@@ -10,7 +10,7 @@ using UnityEngine.UI;
 namespace Spine.Unity
 {
     [RequireComponent(typeof(CanvasRenderer), typeof(RectTransform))]
-    [DisallowMultipleComponent]
+    [DisallowMultipleComponentAttribute]
     public class SkeletonGraphic : MaskableGraphic, ISkeletonComponent, IAnimationStateComponent, ISkeletonAnimation, IHasSkeletonDataAsset
     {
         public delegate void SkeletonRendererDelegate(SkeletonGraphic skeletonGraphic);
