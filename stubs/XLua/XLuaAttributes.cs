@@ -1,6 +1,7 @@
-// Stand-in for xLua's configuration attributes (LuaCallCSharp, CSharpCallLua) and Unity's
-// AOT.MonoPInvokeCallback: xLua and the Unity player are not available here. The attributes only
-// mark types and members for xLua's code generator; nothing reads them at run time.
+// Stand-in for xLua's configuration attributes (LuaCallCSharp, CSharpCallLua) and its
+// MonoPInvokeCallback attribute (the one its generated wraps use, as Unity's AOT one): xLua and the
+// Unity player are not available here. The attributes only mark types and members for xLua's code
+// generator and for AOT compilation; nothing reads them at run time.
 using System;
 
 namespace XLua
@@ -29,12 +30,9 @@ namespace XLua
     public class CSharpCallLuaAttribute : Attribute
     {
     }
-}
 
-namespace AOT
-{
     /// <summary>
-    /// 标记会被原生代码回调的静态方法（IL2CPP/AOT平台需要）
+    /// 标记会被原生Lua回调的静态方法（IL2CPP/AOT平台需要）
     /// </summary>
     [AttributeUsage(AttributeTargets.Method)]
     public class MonoPInvokeCallbackAttribute : Attribute
