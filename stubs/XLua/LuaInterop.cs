@@ -5,6 +5,7 @@
 // the C# types by their full names, as in xLua.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
@@ -25,6 +26,7 @@ namespace XLua
         static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
         static HashSet<string> namespaces;
         static LuaEnv lastEnv;
+        static readonly ConditionalWeakTable<Table, Type> typeTables = new ConditionalWeakTable<Table, Type>();
 
         /// <summary>
         /// Once per process: every C# type may reach Lua as userdata, and a Lua function passed where
@@ -40,7 +42,33 @@ namespace XLua
                     return;
                 }
                 setup = true;
+                // MoonSharp takes the UnityEngine stand-in for Unity and tries, at its first use, to
+                // read Unity's asset loader by reflection, printing the failure. LuaEnv sets its own
+                // script loader, so that message is kept off the console.
+                TextWriter stdout = Console.Out;
+                TextWriter stderr = Console.Error;
+                try
+                {
+                    Console.SetOut(TextWriter.Null);
+                    Console.SetError(TextWriter.Null);
+                    RuntimeHelpers.RunClassConstructor(typeof(Script).TypeHandle);
+                }
+                finally
+                {
+                    Console.SetOut(stdout);
+                    Console.SetError(stderr);
+                }
                 UserData.RegistrationPolicy = InteropRegistrationPolicy.Automatic;
+                // Lua tables and functions handed to C# methods arrive as LuaTable / LuaFunction,
+                // and go back to Lua as what they wrap.
+                CustomConvertersCollection conv = Script.GlobalOptions.CustomConverters;
+                conv.SetScriptToClrCustomConversion(DataType.Table, typeof(LuaTable), v => new LuaTable(EnvOf(v.Table.OwnerScript), v.Table));
+                conv.SetScriptToClrCustomConversion(DataType.Table, typeof(LuaBase), v => new LuaTable(EnvOf(v.Table.OwnerScript), v.Table));
+                conv.SetScriptToClrCustomConversion(DataType.Function, typeof(LuaFunction), v => new LuaFunction(EnvOf(v), v));
+                conv.SetScriptToClrCustomConversion(DataType.ClrFunction, typeof(LuaFunction), v => new LuaFunction(EnvOf(v), v));
+                conv.SetScriptToClrCustomConversion(DataType.Function, typeof(LuaBase), v => new LuaFunction(EnvOf(v), v));
+                conv.SetClrToScriptCustomConversion(typeof(LuaTable), (script, o) => DynValue.NewTable(((LuaTable)o).table));
+                conv.SetClrToScriptCustomConversion(typeof(LuaFunction), (script, o) => ((LuaFunction)o).function);
                 foreach (Type t in DelegateTypesOf(typeof(LuaInterop).Assembly))
                 {
                     RegisterDelegateConversion(t);
@@ -107,8 +135,13 @@ namespace XLua
 
         static LuaEnv EnvOf(DynValue function)
         {
+            return EnvOf(function.Type == DataType.Function ? function.Function.OwnerScript : null);
+        }
+
+        static LuaEnv EnvOf(Script script)
+        {
             LuaEnv env;
-            if (function.Type == DataType.Function && envs.TryGetValue(function.Function.OwnerScript, out env))
+            if (script != null && envs.TryGetValue(script, out env))
             {
                 return env;
             }
@@ -125,6 +158,11 @@ namespace XLua
             script.Globals["typeof"] = DynValue.NewCallback((ctx, args) =>
             {
                 DynValue a = args.Count > 0 ? args[0] : DynValue.Nil;
+                Type type;
+                if (a.Type == DataType.Table && typeTables.TryGetValue(a.Table, out type))
+                {
+                    return UserData.Create(type);
+                }
                 if (a.Type == DataType.UserData && a.UserData.Object == null && a.UserData.Descriptor != null)
                 {
                     return UserData.Create(a.UserData.Descriptor.Type);
@@ -134,9 +172,8 @@ namespace XLua
         }
 
         /// <summary>
-        /// A table standing for a C# namespace: reading a name gives the type of that full name as a
-        /// static userdata (its static members, and its constructors through __new), or the
-        /// sub-namespace.
+        /// A table standing for a C# namespace: reading a name gives the type of that full name
+        /// (see TypeTable), or the sub-namespace.
         /// </summary>
         static DynValue NamespaceTable(Script script, string prefix)
         {
@@ -154,7 +191,7 @@ namespace XLua
                 DynValue r;
                 if (type != null)
                 {
-                    r = UserData.CreateStatic(type);
+                    r = TypeTable(script, type);
                 }
                 else if (IsNamespace(full))
                 {
@@ -168,6 +205,69 @@ namespace XLua
                 return r;
             }, "CS." + prefix);
             t.MetaTable = meta;
+            return DynValue.NewTable(t);
+        }
+
+        /// <summary>
+        /// A table standing for a C# type, as xLua's CS.X: its static members (read and written
+        /// through MoonSharp's static userdata of the type), nested types by name, and calling it
+        /// runs a constructor.
+        /// </summary>
+        static DynValue TypeTable(Script script, Type type)
+        {
+            DynValue statics = UserData.CreateStatic(type);
+            Table t = new Table(script);
+            Table meta = new Table(script);
+            meta["__index"] = DynValue.NewCallback((ctx, args) =>
+            {
+                DynValue key = args.Count > 1 ? args[1] : DynValue.Nil;
+                if (key.Type == DataType.String)
+                {
+                    Type nested = type.GetNestedType(key.String, BindingFlags.Public);
+                    if (nested != null)
+                    {
+                        DynValue r = TypeTable(script, nested);
+                        t.Set(key, r);
+                        return r;
+                    }
+                }
+                if (statics == null)
+                {
+                    return DynValue.Nil;
+                }
+                return statics.UserData.Descriptor.Index(script, null, key, true) ?? DynValue.Nil;
+            }, type.FullName);
+            meta["__newindex"] = DynValue.NewCallback((ctx, args) =>
+            {
+                if (statics == null || !statics.UserData.Descriptor.SetIndex(script, null, args[1], args[2], true))
+                {
+                    throw new ScriptRuntimeException("cannot set " + type.FullName + "." + args[1].ToPrintString());
+                }
+                return DynValue.Nil;
+            }, type.FullName);
+            meta["__call"] = DynValue.NewCallback((ctx, args) =>
+            {
+                DynValue[] rest = new DynValue[Math.Max(0, args.Count - 1)];
+                for (int i = 0; i < rest.Length; i++)
+                {
+                    rest[i] = args[i + 1];
+                }
+                if (rest.Length == 0 && type.IsValueType)
+                {
+                    return DynValue.FromObject(script, Activator.CreateInstance(type));
+                }
+                DynValue ctor = statics == null ? null : statics.UserData.Descriptor.Index(script, null, DynValue.NewString("__new"), true);
+                if (ctor == null || ctor.IsNil())
+                {
+                    throw new ScriptRuntimeException("no public constructor for " + type.FullName);
+                }
+                return script.Call(ctor, rest);
+            }, type.FullName);
+            t.MetaTable = meta;
+            lock (gate)
+            {
+                typeTables.Add(t, type);
+            }
             return DynValue.NewTable(t);
         }
 
