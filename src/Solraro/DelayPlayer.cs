@@ -4,28 +4,20 @@ using UnityEngine;
 namespace Solraro
 {
     /// <summary>
-    /// 挂在物体上的一次性延时器：到时执行 actionToDo 后销毁自己。
-    /// 物体销毁或未激活时不会执行（与物体的生命周期绑定）
+    /// 挂在物体上的一次性延时器：到时执行actionToDo，然后移除自己。
+    /// 计时用Time.deltaTime，timeScale为0（暂停）时不走。
+    /// 物体或组件未激活时不计时。
     /// </summary>
     public class DelayPlayer : MonoBehaviour
     {
         public Action actionToDo;
 
-        private float delaySeconds;
-        private float timer;
-        private bool isWaiting;
-
-        //显示物体：等一帧让物体上的组件（Spine等）完成初始化后再放回原位
-        private bool isShowing;
-        private int showFrames;
-        private GameObject showGameObject;
-        private bool moveBack;
-        private Vector3 bornPosition;
-        //显示前先把物体放到屏幕外
-        private static readonly Vector3 hidePosition = new Vector3(100000f, 100000f, 0);
+        float delaySeconds;
+        float passedSeconds;
+        bool waiting;
 
         /// <summary>
-        /// 在 go 上新建一个延时器，delaySeconds 秒后执行 delayAction
+        /// 在go上新加一个DelayPlayer，delaySeconds秒后执行delayAction
         /// </summary>
         public static DelayPlayer NewDelayDo(GameObject go, Action delayAction, float delaySeconds)
         {
@@ -39,90 +31,49 @@ namespace Solraro
         }
 
         /// <summary>
-        /// delaySeconds 秒后执行 delayAction；0 秒也要等到下一次 Update
+        /// delaySeconds秒后执行delayAction。即使为0也要等到下一帧的Update才执行。
         /// </summary>
         public DelayPlayer DelayDo(Action delayAction, float delaySeconds)
         {
             actionToDo = delayAction;
-            this.delaySeconds = delaySeconds;
-            timer = 0;
-            isWaiting = true;
+            this.delaySeconds = Math.Max(0f, delaySeconds);
+            passedSeconds = 0;
+            waiting = true;
             return this;
+        }
+
+        /// <summary>
+        /// 因为在unactive的状态下 调用transform方法 会报错，所以先把物体放回出生位置并激活，
+        /// 下一帧（已激活后）再执行actionToDoAfterShowGameObject
+        /// </summary>
+        public void DoAndDelayShowGameObject(GameObject newGameObj, Vector3 bornPosition, Action actionToDoAfterShowGameObject)
+        {
+            newGameObj.transform.localPosition = bornPosition;
+            newGameObj.SetActive(true);
+            DelayDo(actionToDoAfterShowGameObject, 0);
+        }
+
+        /// <summary>
+        /// 同DoAndDelayShowGameObject，但不移动物体：只激活，下一帧再执行actionToDoAfterShowGameObject
+        /// </summary>
+        public void DoAndDelayShowGameObjectToAvoidUnactiveStateWithOutMoveObject(GameObject newGameObj, Action actionToDoAfterShowGameObject)
+        {
+            newGameObj.SetActive(true);
+            DelayDo(actionToDoAfterShowGameObject, 0);
         }
 
         public void Update()
         {
-            if (isShowing)
-            {
-                UpdateShow();
-                return;
-            }
-            if (!isWaiting)
+            if (!waiting)
             {
                 return;
             }
-            timer += Time.deltaTime;
-            if (timer >= delaySeconds)
-            {
-                isWaiting = false;
-                Action action = actionToDo;
-                actionToDo = null;
-                Destroy(this);
-                if (action != null)
-                {
-                    action();
-                }
-            }
-        }
-
-        /// <summary>
-        /// 先在屏幕外激活物体，下一帧放回 bornPosition（本地坐标）再执行回调，
-        /// 避免物体刚激活时闪一下未初始化的样子
-        /// </summary>
-        public void DoAndDelayShowGameObject(GameObject newGameObj, Vector3 bornPosition, Action actionToDoAfterShowGameObject)
-        {
-            StartShow(newGameObj, true, bornPosition, actionToDoAfterShowGameObject);
-        }
-
-        /// <summary>
-        /// 激活物体但不移动它，下一帧执行回调
-        /// </summary>
-        public void DoAndDelayShowGameObjectToAvoidUnactiveStateWithOutMoveObject(GameObject newGameObj, Action actionToDoAfterShowGameObject)
-        {
-            StartShow(newGameObj, false, Vector3.zero, actionToDoAfterShowGameObject);
-        }
-
-        private void StartShow(GameObject newGameObj, bool moveBack, Vector3 bornPosition, Action action)
-        {
-            showGameObject = newGameObj;
-            this.moveBack = moveBack;
-            this.bornPosition = bornPosition;
-            actionToDo = action;
-            isWaiting = false;
-            isShowing = true;
-            showFrames = 0;
-            if (newGameObj != null)
-            {
-                if (moveBack)
-                {
-                    newGameObj.transform.localPosition = hidePosition;
-                }
-                newGameObj.SetActive(true);
-            }
-        }
-
-        private void UpdateShow()
-        {
-            showFrames++;
-            if (showFrames < 1)
+            passedSeconds += Time.deltaTime;
+            if (passedSeconds < delaySeconds)
             {
                 return;
             }
-            isShowing = false;
-            if (showGameObject != null && moveBack)
-            {
-                showGameObject.transform.localPosition = bornPosition;
-            }
+            waiting = false;
             Action action = actionToDo;
             actionToDo = null;
             Destroy(this);
