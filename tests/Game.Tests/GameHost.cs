@@ -1,0 +1,77 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// What the example does for each test: the server stand-in on a free port with the game's
+    /// address setting pointing at it, saved data in a fresh folder, and a clean scene.
+    /// </summary>
+    public static class GameHost
+    {
+        static GameServer.GameServerStub server;
+
+        public static GameServer.GameServerStub Server
+        {
+            get
+            {
+                if (server == null)
+                {
+                    server = new GameServer.GameServerStub();
+                    server.Start();
+                    Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+                }
+                return server;
+            }
+        }
+
+        /// <summary>Clears the scene and the saved data; the server keeps running.</summary>
+        public static void NewScene()
+        {
+            GameServer.GameServerStub s = Server;
+            EngineLoop.Reset();
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Application.persistentDataPath = dir;
+        }
+
+        /// <summary>Starts the program as the example does and runs frames until the first panel is on the stack.</summary>
+        public static BasePanel StartGame(Action beforeStart = null)
+        {
+            NewScene();
+            GameObject start = new GameObject("GameStart");
+            start.SetActive(false);
+            start.AddComponent<GameStart>();
+            if (beforeStart != null)
+            {
+                beforeStart();
+            }
+            start.SetActive(true);
+            EngineLoop.RunFrames(300, () => TopPanel() != null);
+            return TopPanel();
+        }
+
+        /// <summary>The panel on top of UIManager's stack (pushed once its OnEnter has run).</summary>
+        public static BasePanel TopPanel()
+        {
+            UIManager ui = UIManager.Instance;
+            if (ui == null) return null;
+            ICollection stack = typeof(UIManager).GetField("panelStack", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ui) as ICollection;
+            if (stack == null || stack.Count == 0) return null;
+            foreach (BasePanel p in stack) return p;
+            return null;
+        }
+
+        public static int StackCount()
+        {
+            ICollection stack = typeof(UIManager).GetField("panelStack", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UIManager.Instance) as ICollection;
+            return stack == null ? 0 : stack.Count;
+        }
+    }
+}
