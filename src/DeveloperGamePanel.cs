@@ -1,5 +1,4 @@
 using ETHotfix;
-using ETHotfix.JSon;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,5 +1,4 @@
 using BezierSolution;
-using LessToken;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using LessToken;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

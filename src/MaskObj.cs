@@ -1,4 +1,3 @@
-using LessToken;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using EPOOutline;
 using UnityEngine;
 using ETHotfix;
 

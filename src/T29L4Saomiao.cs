@@ -1,6 +1,5 @@
 using UnityEngine;
 using ETHotfix;
-using EPOOutline;
 
 public class T29L4Saomiao : MonoBehaviour
 {

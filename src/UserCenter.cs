@@ -1,4 +1,3 @@
-using Debuger;
 using DG.Tweening;
 using LitJson;
 using UnityEngine;

@@ -1,18 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BaseData;
-using RedScarf;
-using RedScarf.UI;
 using UnityEngine;
 using DG.Tweening;
 using Spine.Unity;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using RallaLia.MiniGame;
-using GameSetting;
 using ETHotfix;
-using RallaLia.SimpleUI;
 
 namespace ETHotfix
 {

@@ -1,8 +1,6 @@
 using System;
-using Coffee.UIExtensions;
 using DG.Tweening;
 using ETHotfix;
-using PaintIn3D;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using Solraro;
-using SpriteHelper;
-using MyTile;
 using LitJson;
 using DataType = Solraro.DataType;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine.Unity;
 using UnityEngine.EventSystems;
-using StartScene;
 
 namespace ETHotfix
 {

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Game;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;

@@ -9,7 +9,6 @@ using DG.Tweening;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using Spine.Unity;
-using gw2;
 
 namespace ETHotfix
 {

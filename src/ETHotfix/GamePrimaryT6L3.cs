@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Spine.Unity;
-using PRIDENO;
-using PRIDENO.Proto;
 using UnityEngine.SceneManagement;
 
 namespace ETHotfix

@@ -1,4 +1,3 @@
-using Common.Event;
 using DG.Tweening;
 using Spine.Unity;
 using System;

@@ -2,7 +2,6 @@ using DG.Tweening;
 using ETHotfix.log;
 using Spine;
 using Spine.Unity;
-using SpineHelp;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

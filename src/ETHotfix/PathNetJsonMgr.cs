@@ -1,4 +1,3 @@
-using ScratchCardAsset;
 using System;
 using UnityEngine;
 

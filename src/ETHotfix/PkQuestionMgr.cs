@@ -5,9 +5,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
-using SimpleJSON;
 using UnityEngine.Networking;
-using JsonMgr;
 
 namespace ETHotfix 
 {

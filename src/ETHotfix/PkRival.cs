@@ -1,7 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using SimpleJSON;
-using JsonMgr;
 using static ETHotfix.WebMgr;
 
 namespace ETHotfix

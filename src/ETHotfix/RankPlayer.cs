@@ -5,8 +5,6 @@ using DG.Tweening;
 using System;
 using LitJson;
 using System.Security;
-using JsonMgr;
-using SimpleJSON;
 //排行榜
 namespace ETHotfix
 {

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using ETHotfix;
-using GameMaster;
 using GameSyvanex;
 using Spine;
 using Spine.Unity;

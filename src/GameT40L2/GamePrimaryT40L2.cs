@@ -1,6 +1,5 @@
 using ETHotfix;
 using LitJson;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
