@@ -54,6 +54,7 @@ public enum ChannelEnum
     mobile_neimenggu = 18, //移动内蒙
     tvhuan = 19,//  tv幻
     letv = 20,//  乐视
+    evdabex = 21, xiaomi_mobile = 22, dravinix_tianjin = 23, brariren = 24,
 }
 public enum maskAreaType
 {

@@ -39,7 +39,8 @@ namespace ETHotfix
     public enum ResOrgTypeEnum
     {
         Server,
-        Resources
+        Resources,
+        AssetBundle = Server,
     }
 
     /// <summary>
