@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// 平板客户端与java通信类
 /// </summary>
-public class AndroidCallBack : SingletonMono<AndroidCallBack>
+public partial class AndroidCallBack : SingletonMono<AndroidCallBack>
 {
     private event Action<string> GetUsrIdEvent;
     private event Action<string> GetDeviceIdEvent;

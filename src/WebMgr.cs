@@ -7,7 +7,7 @@ using UnityEngine;
 /// WebConnector.HttpSendServer, with no local checks, retries or state, except in the logging
 /// methods.
 /// </summary>
-public class WebMgr : Singleton<WebMgr>
+public partial class WebMgr : Singleton<WebMgr>
 {
     /// <summary>
     /// Read once, when the class is first initialised; later changes to PathUtility.urlGamePrefix
