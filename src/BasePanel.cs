@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// 所有界面的基类：UIManager 入栈、暂停、恢复、出栈时调用对应方法，
@@ -7,6 +9,8 @@ using UnityEngine;
 public class BasePanel : MonoBehaviour
 {
     protected CanvasGroup canvasGroup;
+    //当前选中的按钮，界面恢复时重新选中
+    protected Button currentBtn;
 
     protected virtual void Awake()
     {
@@ -72,6 +76,18 @@ public class BasePanel : MonoBehaviour
     {
         canvasGroup.blocksRaycasts = false;
         canvasGroup.interactable = false;
+    }
+
+    /// <summary>
+    /// 记下当前选中的按钮
+    /// </summary>
+    public void SetCurrentBtn()
+    {
+        GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
+        if (selected != null)
+        {
+            currentBtn = selected.GetComponent<Button>();
+        }
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ public class UIManager : SingletonMono<UIManager>
     public Transform reviewUI;
     public float loadingProgress;
 
-    public void SetMainReviewUIScale(float scale)
+    public void SetMainReviewUIScale(float scale = 1)
     {
         if (mainUI)
         {
