@@ -1,5 +1,5 @@
 /// <summary>
-/// 当前登录用户的编号，登录或渠道取到用户ID后写入，所有请求都带上它
+/// 当前用户的Id：渠道SDK或平台登录得到，所有服务器请求都带上它
 /// </summary>
 public static class ID
 {

@@ -4,90 +4,85 @@ using System.Collections.Generic;
 namespace ETHotfix
 {
     /// <summary>
-    /// 玩家数据：DataMgr 持有一份，用 LitJson 整份存到 PathUtility.mPlayerDataJson。
-    /// 只有公开字段会被保存，新玩家的各项都是下面的初始值
+    /// 玩家数据（DataMgr.Player）：登录接口返回的用户信息和各项进度，存档时整体写成json
     /// </summary>
     [Serializable]
     public class Info
     {
         /// <summary>
-        /// 单元数 × 关卡数：每个付费档次（grade）一条成绩记录
+        /// 单元数 × 每单元阶段数，scoresStatisList 按 grade - 1 取值
         /// </summary>
-        public const int GradeCount = 36 * 5;
+        public const int UnitCount = 36;
+        public const int LevelCount = 5;
 
-        #region 个人信息
+        #region 用户信息
         public string Nickame = string.Empty;
-        /// <summary>
-        /// 生日 "年/月/日"
-        /// </summary>
+        //生日 yyyy-MM-dd
         public string birthday = string.Empty;
-        /// <summary>
-        /// 0男孩，1女孩
-        /// </summary>
-        public int gender = 0;
+        //0 男孩，1 女孩
+        public int gender;
         public string wxId = string.Empty;
-        /// <summary>
-        /// 0不绑定；1绑定
-        /// </summary>
-        public int bindWx = 0;
-        public int headImg = 0;
-        public int skinId = 0;
+        //是否绑定了微信 0/1
+        public int bindWx;
+        //头像Id
+        public int headImg = 1;
+        //拥有的头像Id
         public List<int> headStore = new List<int>();
+        //皮肤Id
+        public int skinId;
+        //拥有的皮肤Id
         public List<int> skinStore = new List<int>();
-        public StageTypeEnum stageType = StageTypeEnum.None;
-        public string SpineName = string.Empty;
+        public int coin;
+        //被点赞数
+        public int like;
+        //学习天数
+        public int learnDay;
+        //学习难度
+        public int grade;
         #endregion
 
-        #region 金币 点赞 学习
-        public int coin = 0;
-        public int like = 0;
-        public int learnDay = 0;
+        #region 签到与每日任务
+        public bool isSign;
         public List<string> signDates = new List<string>();
-        public bool isSign = false;
-        public bool isFinishFirstLogin = false;
-        public bool isFinishDayTask = false;
+        public bool isFinishFirstLogin;
+        public bool isFinishDayTask;
         #endregion
 
-        #region 成绩
-        /// <summary>
-        /// 下标是 grade-1，time 为0表示这一关还没玩过
-        /// </summary>
+        #region 闯关与PK
+        public StageTypeEnum stageType = StageTypeEnum.Primary;
         public List<ScoresStatis> scoresStatisList = NewScoresStatisList();
+        public int brainScore;
+        public int winningStreak;
+        public int pkWinCount;
+        public int pkCount;
         #endregion
 
-        #region PK
-        public int brainScore = 0;
-        public int pkWinCount = 0;
-        public int pkCount = 0;
-        public int winningStreak = 0;
-        #endregion
-
-        #region 奖励 任务 道具
+        #region 奖励、任务、道具
         public List<int> medalList = new List<int>();
-        public List<int> giftList = new List<int>();
         public List<int> achievementList = new List<int>();
+        public List<int> giftList = new List<int>();
         public List<int> taskProgressList = new List<int>();
-        /// <summary>
-        /// 1已领取，0未领取
-        /// </summary>
         public List<int> taskReceivedList = new List<int>();
-        public int toolTips = 0;
-        public int toolStrengthen = 0;
-        public int toolProtect = 0;
+        public int toolTips;
+        public int toolStrengthen;
+        public int toolProtect;
         #endregion
 
         /// <summary>
-        /// 每个付费档次一条空记录，按档次填好单元和关卡
+        /// 每个 grade 一条未练习（time 为 0）的记录
         /// </summary>
         public static List<ScoresStatis> NewScoresStatisList()
         {
-            List<ScoresStatis> list = new List<ScoresStatis>(GradeCount);
-            for (int grade = 1; grade <= GradeCount; grade++)
+            List<ScoresStatis> list = new List<ScoresStatis>(UnitCount * LevelCount);
+            for (int unit = 1; unit <= UnitCount; unit++)
             {
-                ScoresStatis scoresStatis = new ScoresStatis();
-                scoresStatis.unit = GradeTool.ToUnitByGrade(grade);
-                scoresStatis.level = GradeTool.ToLevelByGrade(grade);
-                list.Add(scoresStatis);
+                for (int level = 1; level <= LevelCount; level++)
+                {
+                    ScoresStatis s = new ScoresStatis();
+                    s.unit = unit;
+                    s.level = level;
+                    list.Add(s);
+                }
             }
             return list;
         }
