@@ -298,6 +298,12 @@ namespace UnityEngine
             loadedBundles.Clear();
         }
 
+        /// <summary>The asset named after the bundle (its file name without extension), as old bundles built with a main asset had.</summary>
+        public Object mainAsset
+        {
+            get { return LoadAsset(Path.GetFileNameWithoutExtension(name ?? string.Empty)); }
+        }
+
         public Object LoadAsset(string assetName)
         {
             return LoadAsset(assetName, typeof(Object));
