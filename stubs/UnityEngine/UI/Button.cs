@@ -39,23 +39,19 @@ namespace UnityEngine.UI
             Press();
         }
 
+        // 确认键：与点击一样触发 onClick，并显示一下按下状态，fadeDuration 后恢复
         public virtual void OnSubmit(BaseEventData eventData)
         {
             Press();
             if (!IsActive() || !IsInteractable()) return;
             DoStateTransition(SelectionState.Pressed, false);
-            StartCoroutine(OnFinishSubmit());
+            StartCoroutine(RestoreAfter(colors.fadeDuration));
         }
 
-        IEnumerator OnFinishSubmit()
+        IEnumerator RestoreAfter(float seconds)
         {
-            float fadeTime = colors.fadeDuration;
-            float elapsedTime = 0f;
-            while (elapsedTime < fadeTime)
-            {
-                elapsedTime += Time.unscaledDeltaTime;
-                yield return null;
-            }
+            float until = Time.unscaledTime + seconds;
+            while (Time.unscaledTime < until) yield return null;
             DoStateTransition(currentSelectionState, false);
         }
     }

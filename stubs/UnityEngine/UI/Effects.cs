@@ -76,31 +76,30 @@ namespace UnityEngine.UI
             set { m_UseGraphicAlpha = value; if (graphic != null) graphic.SetVerticesDirty(); }
         }
 
+        // 把 [start, end) 的顶点复制一份追加到末尾，原位置的那份移动并改色成阴影（阴影排在前面，先画）
         protected void ApplyShadow(List<UIVertex> verts, Color32 color, int start, int end, float x, float y)
         {
-            for (int i = start; i < end; ++i)
+            for (int i = start; i < end; i++)
             {
-                UIVertex vt = verts[i];
-                verts.Add(vt);
-                Vector3 v = vt.position;
-                v.x += x;
-                v.y += y;
-                vt.position = v;
+                UIVertex original = verts[i];
+                verts.Add(original);
+                UIVertex shadow = original;
+                shadow.position = original.position + new Vector3(x, y, 0f);
                 Color32 c = color;
-                if (m_UseGraphicAlpha) c.a = (byte)((c.a * verts[i].color.a) / 255);
-                vt.color = c;
-                verts[i] = vt;
+                if (m_UseGraphicAlpha) c.a = (byte)(c.a * original.color.a / 255);
+                shadow.color = c;
+                verts[i] = shadow;
             }
         }
 
         public override void ModifyMesh(VertexHelper vh)
         {
             if (!IsActive()) return;
-            var output = new List<UIVertex>();
-            vh.GetUIVertexStream(output);
-            ApplyShadow(output, effectColor, 0, output.Count, effectDistance.x, effectDistance.y);
+            var verts = new List<UIVertex>();
+            vh.GetUIVertexStream(verts);
+            ApplyShadow(verts, effectColor, 0, verts.Count, effectDistance.x, effectDistance.y);
             vh.Clear();
-            vh.AddUIVertexTriangleStream(output);
+            vh.AddUIVertexTriangleStream(verts);
         }
     }
 
@@ -110,21 +109,21 @@ namespace UnityEngine.UI
         {
         }
 
+        // 四个斜角方向各一层阴影
         public override void ModifyMesh(VertexHelper vh)
         {
             if (!IsActive()) return;
             var verts = new List<UIVertex>();
             vh.GetUIVertexStream(verts);
-            int count = verts.Count;
+            Vector2 d = effectDistance;
+            Vector2[] offsets = { new Vector2(d.x, d.y), new Vector2(d.x, -d.y), new Vector2(-d.x, d.y), new Vector2(-d.x, -d.y) };
             int start = 0;
-            int end = count;
-            ApplyShadow(verts, effectColor, start, end, effectDistance.x, effectDistance.y);
-            start = end; end = verts.Count;
-            ApplyShadow(verts, effectColor, start, end, effectDistance.x, -effectDistance.y);
-            start = end; end = verts.Count;
-            ApplyShadow(verts, effectColor, start, end, -effectDistance.x, effectDistance.y);
-            start = end; end = verts.Count;
-            ApplyShadow(verts, effectColor, start, end, -effectDistance.x, -effectDistance.y);
+            foreach (Vector2 o in offsets)
+            {
+                int end = verts.Count;
+                ApplyShadow(verts, effectColor, start, end, o.x, o.y);
+                start = end;
+            }
             vh.Clear();
             vh.AddUIVertexTriangleStream(verts);
         }

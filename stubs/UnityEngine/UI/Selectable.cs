@@ -167,8 +167,8 @@ namespace UnityEngine.UI
             Disabled = 4
         }
 
-        protected static Selectable[] s_Selectables = new Selectable[10];
-        protected static int s_SelectableCount = 0;
+        // 当前启用的全部可选控件（自动导航在其中找邻居）
+        static readonly List<Selectable> s_Enabled = new List<Selectable>();
 
         [SerializeField]
         Navigation m_Navigation = Navigation.defaultNavigation;
@@ -185,9 +185,9 @@ namespace UnityEngine.UI
         [SerializeField]
         Graphic m_TargetGraphic;
 
-        bool m_GroupsAllowInteraction = true;
-        int m_CurrentIndex = -1;
-        bool m_EnableCalled;
+        bool pointerInside;
+        bool pointerDown;
+        bool selected;
 
         protected Selectable()
         {
@@ -195,30 +195,25 @@ namespace UnityEngine.UI
 
         public static Selectable[] allSelectablesArray
         {
-            get
-            {
-                Selectable[] temp = new Selectable[s_SelectableCount];
-                Array.Copy(s_Selectables, temp, s_SelectableCount);
-                return temp;
-            }
+            get { return s_Enabled.ToArray(); }
         }
 
         public static int allSelectableCount
         {
-            get { return s_SelectableCount; }
+            get { return s_Enabled.Count; }
         }
 
         [Obsolete("Replaced with allSelectablesArray to have better performance when disabling a element", false)]
         public static List<Selectable> allSelectables
         {
-            get { return new List<Selectable>(allSelectablesArray); }
+            get { return new List<Selectable>(s_Enabled); }
         }
 
         public static int AllSelectablesNoAlloc(Selectable[] selectables)
         {
-            int copyCount = selectables.Length < s_SelectableCount ? selectables.Length : s_SelectableCount;
-            Array.Copy(s_Selectables, selectables, copyCount);
-            return copyCount;
+            int n = Math.Min(selectables.Length, s_Enabled.Count);
+            for (int i = 0; i < n; i++) selectables[i] = s_Enabled[i];
+            return n;
         }
 
         public Navigation navigation
@@ -230,31 +225,31 @@ namespace UnityEngine.UI
         public Transition transition
         {
             get { return m_Transition; }
-            set { if (m_Transition != value) { m_Transition = value; OnSetProperty(); } }
+            set { if (m_Transition != value) { m_Transition = value; Refresh(false); } }
         }
 
         public ColorBlock colors
         {
             get { return m_Colors; }
-            set { if (m_Colors != value) { m_Colors = value; OnSetProperty(); } }
+            set { if (m_Colors != value) { m_Colors = value; Refresh(false); } }
         }
 
         public SpriteState spriteState
         {
             get { return m_SpriteState; }
-            set { m_SpriteState = value; OnSetProperty(); }
+            set { m_SpriteState = value; Refresh(false); }
         }
 
         public AnimationTriggers animationTriggers
         {
             get { return m_AnimationTriggers; }
-            set { m_AnimationTriggers = value; OnSetProperty(); }
+            set { m_AnimationTriggers = value; Refresh(false); }
         }
 
         public Graphic targetGraphic
         {
             get { return m_TargetGraphic; }
-            set { if (!ReferenceEquals(m_TargetGraphic, value)) { m_TargetGraphic = value; OnSetProperty(); } }
+            set { if (!ReferenceEquals(m_TargetGraphic, value)) { m_TargetGraphic = value; Refresh(false); } }
         }
 
         public bool interactable
@@ -264,11 +259,13 @@ namespace UnityEngine.UI
             {
                 if (m_Interactable == value) return;
                 m_Interactable = value;
-                if (!m_Interactable && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject)
+                // 变为不可交互时，若正被选中则取消选中（与 Unity 相同）
+                if (!value)
                 {
-                    EventSystem.current.SetSelectedGameObject(null);
+                    EventSystem es = EventSystem.current;
+                    if (es != null && es.currentSelectedGameObject == gameObject) es.SetSelectedGameObject(null);
                 }
-                OnSetProperty();
+                Refresh(false);
             }
         }
 
@@ -278,19 +275,17 @@ namespace UnityEngine.UI
             set { m_TargetGraphic = value; }
         }
 
-        bool isPointerInside { get; set; }
-        bool isPointerDown { get; set; }
-        bool hasSelection { get; set; }
+        // 动画过渡：这里没有 Animator，只记下最后一个触发器名
+        public string lastAnimationTrigger { get; private set; }
 
         protected SelectionState currentSelectionState
         {
             get
             {
                 if (!IsInteractable()) return SelectionState.Disabled;
-                if (isPointerDown) return SelectionState.Pressed;
-                if (hasSelection) return SelectionState.Selected;
-                if (isPointerInside) return SelectionState.Highlighted;
-                return SelectionState.Normal;
+                if (pointerDown) return SelectionState.Pressed;
+                if (selected) return SelectionState.Selected;
+                return pointerInside ? SelectionState.Highlighted : SelectionState.Normal;
             }
         }
 
@@ -299,380 +294,272 @@ namespace UnityEngine.UI
             if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
         }
 
-        protected override void OnCanvasGroupChanged()
+        // 父级 CanvasGroup 允许交互吗（遇到 ignoreParentGroups 的组就不再往上看）
+        bool GroupsAllowInteraction()
         {
-            bool allow = true;
             for (Transform t = transform; t != null; t = t.parent)
             {
                 CanvasGroup g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled)
-                {
-                    if (!g.interactable)
-                    {
-                        allow = false;
-                        break;
-                    }
-                    if (g.ignoreParentGroups) break;
-                }
+                if (g == null || !g.enabled) continue;
+                if (!g.interactable) return false;
+                if (g.ignoreParentGroups) return true;
             }
-            if (allow != m_GroupsAllowInteraction)
-            {
-                m_GroupsAllowInteraction = allow;
-                OnSetProperty();
-            }
+            return true;
         }
 
         public virtual bool IsInteractable()
         {
-            OnCanvasGroupChangedQuiet();
-            return m_GroupsAllowInteraction && m_Interactable;
+            return m_Interactable && GroupsAllowInteraction();
         }
 
-        // CanvasGroup 的变化这里没有通知，取值时重新看一遍
-        void OnCanvasGroupChangedQuiet()
+        protected override void OnCanvasGroupChanged()
         {
-            bool allow = true;
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                CanvasGroup g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled)
-                {
-                    if (!g.interactable)
-                    {
-                        allow = false;
-                        break;
-                    }
-                    if (g.ignoreParentGroups) break;
-                }
-            }
-            m_GroupsAllowInteraction = allow;
+            Refresh(false);
         }
 
         protected override void OnDidApplyAnimationProperties()
         {
-            OnSetProperty();
+            Refresh(false);
         }
 
         protected override void OnEnable()
         {
-            if (m_EnableCalled) return;
             base.OnEnable();
-
-            if (s_SelectableCount == s_Selectables.Length)
-            {
-                Selectable[] temp = new Selectable[s_Selectables.Length * 2];
-                Array.Copy(s_Selectables, temp, s_Selectables.Length);
-                s_Selectables = temp;
-            }
-
-            if (EventSystem.current && EventSystem.current.currentSelectedGameObject == gameObject)
-            {
-                hasSelection = true;
-            }
-
-            m_CurrentIndex = s_SelectableCount;
-            s_Selectables[m_CurrentIndex] = this;
-            s_SelectableCount++;
-            isPointerDown = false;
-            DoStateTransition(currentSelectionState, true);
-            m_EnableCalled = true;
+            if (!s_Enabled.Contains(this)) s_Enabled.Add(this);
+            EventSystem es = EventSystem.current;
+            selected = es != null && es.currentSelectedGameObject == gameObject;
+            pointerDown = false;
+            Refresh(true);
         }
 
         protected override void OnTransformParentChanged()
         {
             base.OnTransformParentChanged();
-            OnCanvasGroupChanged();
-        }
-
-        void OnSetProperty()
-        {
-            DoStateTransition(currentSelectionState, false);
+            Refresh(false);
         }
 
         protected override void OnDisable()
         {
-            if (!m_EnableCalled) return;
-
-            s_SelectableCount--;
-            s_Selectables[s_SelectableCount].m_CurrentIndex = m_CurrentIndex;
-            s_Selectables[m_CurrentIndex] = s_Selectables[s_SelectableCount];
-            s_Selectables[s_SelectableCount] = null;
-            m_CurrentIndex = -1;
-
+            s_Enabled.Remove(this);
             InstantClearState();
             base.OnDisable();
-            m_EnableCalled = false;
         }
 
         protected virtual void InstantClearState()
         {
-            string triggerName = m_AnimationTriggers.normalTrigger;
-            isPointerInside = false;
-            isPointerDown = false;
-            hasSelection = false;
+            pointerInside = false;
+            pointerDown = false;
+            selected = false;
+            if (m_Transition == Transition.ColorTint) TintTo(Color.white, true);
+            else if (m_Transition == Transition.SpriteSwap) SwapTo(null);
+            else if (m_Transition == Transition.Animation) lastAnimationTrigger = m_AnimationTriggers.normalTrigger;
+        }
 
-            switch (m_Transition)
-            {
-                case Transition.ColorTint:
-                    StartColorTween(Color.white, true);
-                    break;
-                case Transition.SpriteSwap:
-                    DoSpriteSwap(null);
-                    break;
-                case Transition.Animation:
-                    TriggerAnimation(triggerName);
-                    break;
-            }
+        void Refresh(bool instant)
+        {
+            DoStateTransition(currentSelectionState, instant);
+        }
+
+        Color StateColor(SelectionState state)
+        {
+            if (state == SelectionState.Highlighted) return m_Colors.highlightedColor;
+            if (state == SelectionState.Pressed) return m_Colors.pressedColor;
+            if (state == SelectionState.Selected) return m_Colors.selectedColor;
+            if (state == SelectionState.Disabled) return m_Colors.disabledColor;
+            return m_Colors.normalColor;
+        }
+
+        Sprite StateSprite(SelectionState state)
+        {
+            if (state == SelectionState.Highlighted) return m_SpriteState.highlightedSprite;
+            if (state == SelectionState.Pressed) return m_SpriteState.pressedSprite;
+            if (state == SelectionState.Selected) return m_SpriteState.selectedSprite;
+            if (state == SelectionState.Disabled) return m_SpriteState.disabledSprite;
+            return null;
+        }
+
+        string StateTrigger(SelectionState state)
+        {
+            if (state == SelectionState.Highlighted) return m_AnimationTriggers.highlightedTrigger;
+            if (state == SelectionState.Pressed) return m_AnimationTriggers.pressedTrigger;
+            if (state == SelectionState.Selected) return m_AnimationTriggers.selectedTrigger;
+            if (state == SelectionState.Disabled) return m_AnimationTriggers.disabledTrigger;
+            return m_AnimationTriggers.normalTrigger;
         }
 
         protected virtual void DoStateTransition(SelectionState state, bool instant)
         {
-            if (!gameObject.activeInHierarchy) return;
-
-            Color tintColor;
-            Sprite transitionSprite;
-            string triggerName;
-
-            switch (state)
-            {
-                case SelectionState.Normal:
-                    tintColor = m_Colors.normalColor;
-                    transitionSprite = null;
-                    triggerName = m_AnimationTriggers.normalTrigger;
-                    break;
-                case SelectionState.Highlighted:
-                    tintColor = m_Colors.highlightedColor;
-                    transitionSprite = m_SpriteState.highlightedSprite;
-                    triggerName = m_AnimationTriggers.highlightedTrigger;
-                    break;
-                case SelectionState.Pressed:
-                    tintColor = m_Colors.pressedColor;
-                    transitionSprite = m_SpriteState.pressedSprite;
-                    triggerName = m_AnimationTriggers.pressedTrigger;
-                    break;
-                case SelectionState.Selected:
-                    tintColor = m_Colors.selectedColor;
-                    transitionSprite = m_SpriteState.selectedSprite;
-                    triggerName = m_AnimationTriggers.selectedTrigger;
-                    break;
-                case SelectionState.Disabled:
-                    tintColor = m_Colors.disabledColor;
-                    transitionSprite = m_SpriteState.disabledSprite;
-                    triggerName = m_AnimationTriggers.disabledTrigger;
-                    break;
-                default:
-                    tintColor = Color.black;
-                    transitionSprite = null;
-                    triggerName = string.Empty;
-                    break;
-            }
-
+            if (gameObject == null || !gameObject.activeInHierarchy) return;
             switch (m_Transition)
             {
                 case Transition.ColorTint:
-                    StartColorTween(tintColor * m_Colors.colorMultiplier, instant);
+                    TintTo(StateColor(state) * m_Colors.colorMultiplier, instant);
                     break;
                 case Transition.SpriteSwap:
-                    DoSpriteSwap(transitionSprite);
+                    SwapTo(StateSprite(state));
                     break;
                 case Transition.Animation:
-                    TriggerAnimation(triggerName);
+                    string trigger = StateTrigger(state);
+                    if (!string.IsNullOrEmpty(trigger)) lastAnimationTrigger = trigger;
                     break;
             }
         }
 
-        void StartColorTween(Color targetColor, bool instant)
+        void TintTo(Color c, bool instant)
         {
-            if (m_TargetGraphic == null) return;
-            m_TargetGraphic.CrossFadeColor(targetColor, instant ? 0f : m_Colors.fadeDuration, true, true);
+            if (m_TargetGraphic != null) m_TargetGraphic.CrossFadeColor(c, instant ? 0f : m_Colors.fadeDuration, true, true);
         }
 
-        void DoSpriteSwap(Sprite newSprite)
+        void SwapTo(Sprite sprite)
         {
-            if (image == null) return;
-            image.overrideSprite = newSprite;
-        }
-
-        // 动画过渡：这里没有 Animator，只记下最后一个触发器名
-        public string lastAnimationTrigger { get; private set; }
-
-        void TriggerAnimation(string triggername)
-        {
-            if (string.IsNullOrEmpty(triggername)) return;
-            lastAnimationTrigger = triggername;
+            if (image != null) image.overrideSprite = sprite;
         }
 
         protected bool IsHighlighted()
         {
-            if (!IsActive() || !IsInteractable()) return false;
-            return isPointerInside && !isPointerDown && !hasSelection;
+            return IsActive() && IsInteractable() && pointerInside && !pointerDown && !selected;
         }
 
         protected bool IsPressed()
         {
-            if (!IsActive() || !IsInteractable()) return false;
-            return isPointerDown;
+            return IsActive() && IsInteractable() && pointerDown;
         }
 
-        void EvaluateAndTransitionToSelectionState()
+        void RefreshIfUsable()
         {
-            if (!IsActive() || !IsInteractable()) return;
-            DoStateTransition(currentSelectionState, false);
+            if (IsActive() && IsInteractable()) Refresh(false);
         }
 
-        // 按方向找最近的可选控件（与 Unity 自动导航同样的评分：方向上的投影 / 距离平方）
+        static Vector3 WorldCenter(Selectable s)
+        {
+            RectTransform rt = s.transform as RectTransform;
+            return rt == null ? s.transform.position : s.transform.TransformPoint(rt.rect.center);
+        }
+
+        // 自动导航：在 dir 方向（前方 ±90° 内）的启用控件里，取"前进距离 + 2 倍横向偏移"最小的那个；
+        // 开了 wrapAround 又没找到时，取反方向最远的那个
         public Selectable FindSelectable(Vector3 dir)
         {
+            if (dir == Vector3.zero) return null;
             dir = dir.normalized;
-            Vector3 localDir = Quaternion.Inverse(transform.rotation) * dir;
-            Vector3 pos = transform.TransformPoint(GetPointOnRectEdge(transform as RectTransform, localDir));
-            float maxScore = Mathf.NegativeInfinity;
-            float maxFurthestScore = Mathf.NegativeInfinity;
-            bool wantsWrapAround = navigation.wrapAround && (m_Navigation.mode == Navigation.Mode.Vertical || m_Navigation.mode == Navigation.Mode.Horizontal);
-            Selectable bestPick = null;
-            Selectable bestFurthestPick = null;
+            Vector3 from = WorldCenter(this);
+            Selectable best = null;
+            float bestCost = float.MaxValue;
+            Selectable farthest = null;
+            float farthestBack = 0f;
 
-            for (int i = 0; i < s_SelectableCount; ++i)
+            foreach (Selectable other in s_Enabled)
             {
-                Selectable sel = s_Selectables[i];
-                if (sel == this || sel == null) continue;
-                if (!sel.IsInteractable() || sel.navigation.mode == Navigation.Mode.None) continue;
-
-                RectTransform selRect = sel.transform as RectTransform;
-                Vector3 selCenter = selRect != null ? (Vector3)selRect.rect.center : Vector3.zero;
-                Vector3 myVector = sel.transform.TransformPoint(selCenter) - pos;
-                float dot = Vector3.Dot(dir, myVector);
-
-                if (wantsWrapAround && dot < 0)
+                if (other == null || other == this || !other.IsInteractable()) continue;
+                if (other.navigation.mode == Navigation.Mode.None) continue;
+                Vector3 d = WorldCenter(other) - from;
+                float ahead = Vector3.Dot(d, dir);
+                if (ahead <= 0.001f)
                 {
-                    float furthestScore = -dot * myVector.sqrMagnitude;
-                    if (furthestScore > maxFurthestScore)
+                    if (-ahead > farthestBack)
                     {
-                        maxFurthestScore = furthestScore;
-                        bestFurthestPick = sel;
+                        farthestBack = -ahead;
+                        farthest = other;
                     }
                     continue;
                 }
-
-                if (dot <= 0) continue;
-                float score = dot / myVector.sqrMagnitude;
-                if (score > maxScore)
+                float side = (d - dir * ahead).magnitude;
+                float cost = ahead + 2f * side;
+                if (cost < bestCost)
                 {
-                    maxScore = score;
-                    bestPick = sel;
+                    bestCost = cost;
+                    best = other;
                 }
             }
 
-            if (wantsWrapAround && bestPick == null) return bestFurthestPick;
-            return bestPick;
+            bool wrap = m_Navigation.wrapAround && (m_Navigation.mode == Navigation.Mode.Horizontal || m_Navigation.mode == Navigation.Mode.Vertical);
+            if (best == null && wrap) return farthest;
+            return best;
         }
 
-        static Vector3 GetPointOnRectEdge(RectTransform rect, Vector2 dir)
+        Selectable FindOn(Selectable explicitTarget, Navigation.Mode axisFlag, Vector3 localDir)
         {
-            if (rect == null) return Vector3.zero;
-            if (dir != Vector2.zero) dir /= Mathf.Max(Mathf.Abs(dir.x), Mathf.Abs(dir.y));
-            dir = rect.rect.center + Vector2.Scale(rect.rect.size, dir * 0.5f);
-            return dir;
-        }
-
-        void Navigate(AxisEventData eventData, Selectable sel)
-        {
-            if (sel != null && sel.IsActive()) eventData.selectedObject = sel.gameObject;
+            if (m_Navigation.mode == Navigation.Mode.Explicit) return explicitTarget;
+            if ((m_Navigation.mode & axisFlag) == 0) return null;
+            return FindSelectable(transform.rotation * localDir);
         }
 
         public virtual Selectable FindSelectableOnLeft()
         {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return m_Navigation.selectOnLeft;
-            if ((m_Navigation.mode & Navigation.Mode.Horizontal) != 0) return FindSelectable(transform.rotation * Vector3.left);
-            return null;
+            return FindOn(m_Navigation.selectOnLeft, Navigation.Mode.Horizontal, Vector3.left);
         }
 
         public virtual Selectable FindSelectableOnRight()
         {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return m_Navigation.selectOnRight;
-            if ((m_Navigation.mode & Navigation.Mode.Horizontal) != 0) return FindSelectable(transform.rotation * Vector3.right);
-            return null;
+            return FindOn(m_Navigation.selectOnRight, Navigation.Mode.Horizontal, Vector3.right);
         }
 
         public virtual Selectable FindSelectableOnUp()
         {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return m_Navigation.selectOnUp;
-            if ((m_Navigation.mode & Navigation.Mode.Vertical) != 0) return FindSelectable(transform.rotation * Vector3.up);
-            return null;
+            return FindOn(m_Navigation.selectOnUp, Navigation.Mode.Vertical, Vector3.up);
         }
 
         public virtual Selectable FindSelectableOnDown()
         {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return m_Navigation.selectOnDown;
-            if ((m_Navigation.mode & Navigation.Mode.Vertical) != 0) return FindSelectable(transform.rotation * Vector3.down);
-            return null;
+            return FindOn(m_Navigation.selectOnDown, Navigation.Mode.Vertical, Vector3.down);
         }
 
         public virtual void OnMove(AxisEventData eventData)
         {
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Right:
-                    Navigate(eventData, FindSelectableOnRight());
-                    break;
-                case MoveDirection.Up:
-                    Navigate(eventData, FindSelectableOnUp());
-                    break;
-                case MoveDirection.Left:
-                    Navigate(eventData, FindSelectableOnLeft());
-                    break;
-                case MoveDirection.Down:
-                    Navigate(eventData, FindSelectableOnDown());
-                    break;
-            }
+            Selectable target = null;
+            if (eventData.moveDir == MoveDirection.Left) target = FindSelectableOnLeft();
+            else if (eventData.moveDir == MoveDirection.Right) target = FindSelectableOnRight();
+            else if (eventData.moveDir == MoveDirection.Up) target = FindSelectableOnUp();
+            else if (eventData.moveDir == MoveDirection.Down) target = FindSelectableOnDown();
+            if (target != null && target.IsActive()) eventData.selectedObject = target.gameObject;
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
-            if (IsInteractable() && navigation.mode != Navigation.Mode.None && EventSystem.current != null)
-            {
-                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-            }
-            isPointerDown = true;
-            EvaluateAndTransitionToSelectionState();
+            // 按下时选中自己（不导航的控件除外）
+            EventSystem es = EventSystem.current;
+            if (es != null && IsInteractable() && navigation.mode != Navigation.Mode.None) es.SetSelectedGameObject(gameObject, eventData);
+            pointerDown = true;
+            RefreshIfUsable();
         }
 
         public virtual void OnPointerUp(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
-            isPointerDown = false;
-            EvaluateAndTransitionToSelectionState();
+            pointerDown = false;
+            RefreshIfUsable();
         }
 
         public virtual void OnPointerEnter(PointerEventData eventData)
         {
-            isPointerInside = true;
-            EvaluateAndTransitionToSelectionState();
+            pointerInside = true;
+            RefreshIfUsable();
         }
 
         public virtual void OnPointerExit(PointerEventData eventData)
         {
-            isPointerInside = false;
-            EvaluateAndTransitionToSelectionState();
+            pointerInside = false;
+            RefreshIfUsable();
         }
 
         public virtual void OnSelect(BaseEventData eventData)
         {
-            hasSelection = true;
-            EvaluateAndTransitionToSelectionState();
+            selected = true;
+            RefreshIfUsable();
         }
 
         public virtual void OnDeselect(BaseEventData eventData)
         {
-            hasSelection = false;
-            EvaluateAndTransitionToSelectionState();
+            selected = false;
+            RefreshIfUsable();
         }
 
         public virtual void Select()
         {
-            if (EventSystem.current == null || EventSystem.current.alreadySelecting) return;
-            EventSystem.current.SetSelectedGameObject(gameObject);
+            EventSystem es = EventSystem.current;
+            if (es == null || es.alreadySelecting) return;
+            es.SetSelectedGameObject(gameObject);
         }
     }
 }

@@ -40,36 +40,37 @@ namespace UnityEngine.UI
             get { return m_Group; }
             set
             {
-                SetToggleGroup(value, true);
+                if (m_Group != null) m_Group.UnregisterToggle(this);
+                m_Group = value;
+                JoinGroup();
                 PlayEffect(true);
             }
+        }
+
+        void JoinGroup()
+        {
+            if (m_Group == null || !IsActive()) return;
+            m_Group.RegisterToggle(this);
+            if (m_IsOn) m_Group.NotifyToggleOn(this);
         }
 
         protected override void OnEnable()
         {
             base.OnEnable();
-            SetToggleGroup(m_Group, false);
+            JoinGroup();
             PlayEffect(true);
         }
 
         protected override void OnDisable()
         {
-            SetToggleGroup(null, false);
-            base.OnDisable();
-        }
-
-        void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
-        {
             if (m_Group != null) m_Group.UnregisterToggle(this);
-            if (setMemberValue) m_Group = newGroup;
-            if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
-            if (newGroup != null && isOn && IsActive()) newGroup.NotifyToggleOn(this);
+            base.OnDisable();
         }
 
         public bool isOn
         {
             get { return m_IsOn; }
-            set { Set(value); }
+            set { Set(value, true); }
         }
 
         public void SetIsOnWithoutNotify(bool value)
@@ -77,20 +78,19 @@ namespace UnityEngine.UI
             Set(value, false);
         }
 
-        void Set(bool value, bool sendCallback = true)
+        void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
-            m_IsOn = value;
-            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
+            bool inGroup = m_Group != null && m_Group.isActiveAndEnabled && IsActive();
+            // 组里不许全关时，最后一个开着的不能被关掉
+            if (!value && inGroup && !m_Group.allowSwitchOff && !m_Group.AnyOtherOn(this))
             {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
-                {
-                    m_IsOn = true;
-                    m_Group.NotifyToggleOn(this, sendCallback);
-                }
+                return;
             }
+            m_IsOn = value;
+            if (value && inGroup) m_Group.NotifyToggleOn(this, notify);
             PlayEffect(toggleTransition == ToggleTransition.None);
-            if (sendCallback) onValueChanged.Invoke(m_IsOn);
+            if (notify) onValueChanged.Invoke(m_IsOn);
         }
 
         void PlayEffect(bool instant)
@@ -151,84 +151,82 @@ namespace UnityEngine.UI
             base.OnEnable();
         }
 
-        void ValidateToggleIsInGroup(Toggle toggle)
+        // 一个开了，其余全关
+        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
         {
             if (toggle == null || !m_Toggles.Contains(toggle))
             {
-                throw new ArgumentException(string.Format("Toggle {0} is not part of ToggleGroup {1}", new object[] { toggle, this }));
+                throw new ArgumentException("Toggle " + toggle + " is not part of ToggleGroup " + this);
+            }
+            foreach (Toggle other in m_Toggles.ToArray())
+            {
+                if (other == toggle || !other.isOn) continue;
+                if (sendCallback) other.isOn = false;
+                else other.SetIsOnWithoutNotify(false);
             }
         }
 
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        internal bool AnyOtherOn(Toggle toggle)
         {
-            ValidateToggleIsInGroup(toggle);
-            for (var i = 0; i < m_Toggles.Count; i++)
+            foreach (Toggle t in m_Toggles)
             {
-                if (m_Toggles[i] == toggle) continue;
-                if (sendCallback) m_Toggles[i].isOn = false;
-                else m_Toggles[i].SetIsOnWithoutNotify(false);
+                if (t != toggle && t.isOn) return true;
             }
+            return false;
         }
 
         public void UnregisterToggle(Toggle toggle)
         {
-            if (m_Toggles.Contains(toggle)) m_Toggles.Remove(toggle);
+            m_Toggles.Remove(toggle);
         }
 
         public void RegisterToggle(Toggle toggle)
         {
-            if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle);
+            if (toggle != null && !m_Toggles.Contains(toggle)) m_Toggles.Add(toggle);
         }
 
+        // 不许全关时保证有一个开着；多个开着时只留第一个
         public void EnsureValidState()
         {
-            if (!allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0)
+            if (m_Toggles.Count == 0) return;
+            Toggle first = GetFirstActiveToggle();
+            if (first == null)
             {
-                m_Toggles[0].isOn = true;
-                NotifyToggleOn(m_Toggles[0]);
+                if (!m_AllowSwitchOff) m_Toggles[0].isOn = true;
+                return;
             }
-
-            IEnumerable<Toggle> activeToggles = ActiveToggles();
-            if (activeToggles.Count() > 1)
-            {
-                Toggle firstActive = GetFirstActiveToggle();
-                foreach (Toggle toggle in activeToggles)
-                {
-                    if (toggle == firstActive) continue;
-                    toggle.isOn = false;
-                }
-            }
+            NotifyToggleOn(first);
         }
 
         public bool AnyTogglesOn()
         {
-            return m_Toggles.Find(x => x.isOn) != null;
+            return GetFirstActiveToggle() != null;
         }
 
         public IEnumerable<Toggle> ActiveToggles()
         {
-            return m_Toggles.Where(x => x.isOn);
+            return m_Toggles.Where(t => t.isOn).ToList();
         }
 
         public Toggle GetFirstActiveToggle()
         {
-            IEnumerable<Toggle> activeToggles = ActiveToggles();
-            return activeToggles.Count() > 0 ? activeToggles.First() : null;
+            foreach (Toggle t in m_Toggles)
+            {
+                if (t.isOn) return t;
+            }
+            return null;
         }
 
         public void SetAllTogglesOff(bool sendCallback = true)
         {
-            bool oldAllowSwitchOff = m_AllowSwitchOff;
+            bool keep = m_AllowSwitchOff;
             m_AllowSwitchOff = true;
-            if (sendCallback)
+            foreach (Toggle t in m_Toggles.ToArray())
             {
-                for (var i = 0; i < m_Toggles.Count; i++) m_Toggles[i].isOn = false;
+                if (sendCallback) t.isOn = false;
+                else t.SetIsOnWithoutNotify(false);
             }
-            else
-            {
-                for (var i = 0; i < m_Toggles.Count; i++) m_Toggles[i].SetIsOnWithoutNotify(false);
-            }
-            m_AllowSwitchOff = oldAllowSwitchOff;
+            m_AllowSwitchOff = keep;
         }
     }
 }
