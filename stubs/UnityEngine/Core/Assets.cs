@@ -215,6 +215,14 @@ namespace UnityEngine
             this.height = height;
         }
 
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
+        {
+            this.format = format;
+        }
+
+        public RenderTextureFormat format { get; set; }
+        public int depth { get; set; }
+
         public static RenderTexture active { get; set; }
 
         public bool Create()

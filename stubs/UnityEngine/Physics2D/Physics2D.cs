@@ -243,6 +243,39 @@ namespace UnityEngine
         }
     }
 
+    public enum EffectorSelection2D { Rigidbody = 0, Collider = 1 }
+    public enum EffectorForceMode2D { Constant = 0, InverseLinear = 1, InverseSquared = 2 }
+
+    /// <summary>Effectors only keep their settings; without simulation they push nothing.</summary>
+    public class Effector2D : Behaviour
+    {
+        public bool useColliderMask { get; set; }
+        public int colliderMask { get; set; } = -1;
+    }
+
+    public class PointEffector2D : Effector2D
+    {
+        public float forceMagnitude { get; set; }
+        public float forceVariation { get; set; }
+        public float distanceScale { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; }
+        public EffectorSelection2D forceSource { get; set; } = EffectorSelection2D.Collider;
+        public EffectorSelection2D forceTarget { get; set; } = EffectorSelection2D.Rigidbody;
+        public EffectorForceMode2D forceMode { get; set; } = EffectorForceMode2D.InverseLinear;
+    }
+
+    public class AreaEffector2D : Effector2D
+    {
+        public float forceAngle { get; set; }
+        public bool useGlobalAngle { get; set; }
+        public float forceMagnitude { get; set; }
+        public float forceVariation { get; set; }
+        public float drag { get; set; }
+        public float angularDrag { get; set; }
+        public EffectorSelection2D forceTarget { get; set; } = EffectorSelection2D.Rigidbody;
+    }
+
     public sealed class Rigidbody2D : Component
     {
         RigidbodyType2D type;
