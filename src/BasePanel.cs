@@ -79,6 +79,14 @@ public class BasePanel : MonoBehaviour
     }
 
     /// <summary>
+    /// 界面是否可交互（订购等待支付结果时关闭）
+    /// </summary>
+    public void SetPanelInteractable(bool interactable)
+    {
+        canvasGroup.interactable = interactable;
+    }
+
+    /// <summary>
     /// 记下当前选中的按钮
     /// </summary>
     public void SetCurrentBtn()
