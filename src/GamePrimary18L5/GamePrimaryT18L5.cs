@@ -124,7 +124,7 @@ namespace GamePrimary18L5
                     {
                         // When JudgePK returns true, the game ends there and the level does not
                         // advance.
-                        if (JudgePK(isRight: true))
+                        if (JudgePK(isWin: true))
                         {
                             return;
                         }
@@ -183,7 +183,7 @@ namespace GamePrimary18L5
                     PlayOXSpine(1);
                     Delay(2, () =>
                     {
-                        if (JudgePK(isRight: false))
+                        if (JudgePK(isWin: false))
                         {
                             return;
                         }

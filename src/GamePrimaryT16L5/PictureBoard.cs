@@ -80,7 +80,7 @@ namespace GamePrimaryT16L5
 
             // The shuffled position of the last entry (the empty tile) becomes the game's space
             // position.
-            GamePrimaryT16L5.Instance.CurrentSpacePos = array[array.Count - 1].currentPos;
+            SlidingCardGame.Instance.CurrentSpacePos = array[array.Count - 1].currentPos;
 
         }
 

@@ -97,7 +97,7 @@ namespace GamePrimaryT16L5
             {
                 // Space starts at the far corner; Init on the board then replaces it with the
                 // shuffled position.
-                GamePrimaryT16L5.Instance.CurrentSpacePos=new Vector2Int(rows-1,culomn-1);
+                SlidingCardGame.Instance.CurrentSpacePos=new Vector2Int(rows-1,culomn-1);
                 PictureIndex[rand].Show(rows,culomn,ExPos);
                 currentShowBoard = PictureIndex[rand];
             });

@@ -54,7 +54,7 @@ namespace GamePrimaryT18L4
                 PlayOXSpine(0);
                 Delay(2, () =>
                 {
-                    if (JudgePK(isRight: true))
+                    if (JudgePK(isWin: true))
                     {
                         return;
                     }
