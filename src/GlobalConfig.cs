@@ -120,6 +120,7 @@ public class GlobalConfig : SingletonMono<GlobalConfig>
     public DeveloperNpcUnitStart developerNpcUnitStart;
     public DeveloperNpcLevel developerNpcLevel;
     public DeveloperNpcUnitEnd developerNpcUnitEnd;
+    public WXConfig wx = new WXConfig();
 
     public void Start()
 	{
