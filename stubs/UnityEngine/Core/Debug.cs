@@ -44,7 +44,7 @@ namespace UnityEngine
         public void LogException(Exception exception, Object context)
         {
             if (!logEnabled) return;
-            Debug.Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message, exception.StackTrace);
+            Debug.Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message + "\n" + exception.StackTrace, exception.StackTrace);
         }
     }
 
