@@ -1,4 +1,5 @@
 using DG.Tweening;
+using RotateMode = DG.Tweening.RotateMode;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -7,13 +7,13 @@ using Object = UnityEngine.Object;
 using Solraro;
 using System;
 using System.Diagnostics;
-using Debuger = UnityEngine.Debug;
 using UnityEngine.SceneManagement;
 using Spine;
 using Spine.Unity;
 
 namespace ETHotfix
 {
+    using Debuger = UnityEngine.Debug;
     /// <summary>
     /// Panel for the grid-position game. It runs three rounds on 3x3, 4x4 and 5x4 light grids and
     /// asks 4, 5 and 6 targets per round. In PK mode it plays only the one round given by pkRound

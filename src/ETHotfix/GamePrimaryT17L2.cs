@@ -1,4 +1,5 @@
 using DG.Tweening;
+using RotateMode = DG.Tweening.RotateMode;
 using Spine;
 using Spine.Unity;
 using System.Collections.Generic;

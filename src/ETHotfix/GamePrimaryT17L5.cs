@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
+using RotateMode = DG.Tweening.RotateMode;
 using Spine;
 using Spine.Unity;
 using UnityEngine;

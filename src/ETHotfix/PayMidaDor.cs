@@ -3,11 +3,11 @@ using System.Collections;
 using LitJson;
 using PaySdk.MidaDor;
 using UnityEngine;
-using Debuger = ETModel.Debuger;
 
 
 namespace ETHotfix
 {
+	using Debuger = ETModel.Debuger;
 	/// <summary>
 	/// 福建渠道
 	/// </summary>

@@ -332,6 +332,14 @@ namespace ETHotfix
 
             return go;
         }
+
+        /// <summary>
+        /// 实例化克隆对象，放在父节点原点，缩放为1
+        /// </summary>
+        public static Transform InstantiateInstance(Transform obj, Transform parent)
+        {
+            return InstantiateInstance(obj, parent, Vector3.zero, Vector3.one);
+        }
         #endregion
         public void ResStopAllCoroutine()
         {

@@ -141,7 +141,7 @@ namespace Solraro
             {
                 // When the object is destroyed, its entries are dropped from every registry so
                 // they do not keep a destroyed key alive.
-                g.DoDestroy(() => {
+                DestroyPlayer.DoDestroy(g, () => {
                     if (clickContents != null)
                     {
                         if (clickContents.ContainsKey(g))
