@@ -7,11 +7,20 @@ using System.Collections.Generic;
 /// </summary>
 public class STimeStateTracker
 {
-    class State
+    /// <summary>
+    /// 一个延时任务；作为IStateToken交给调用者，State：0等待中，1已执行，2已取消
+    /// </summary>
+    class State : IStateToken<int>
     {
         public float dueTime;
         public long order;
         public Action action;
+        public int state;
+
+        int IStateToken<int>.State
+        {
+            get { return state; }
+        }
     }
 
     readonly List<State> states = new List<State>();
@@ -37,19 +46,22 @@ public class STimeStateTracker
 
     /// <summary>
     /// delaySeconds秒后执行action。即使为0也要等到下一次Update才执行。
+    /// 返回该任务的状态（action为空时返回null）。
     /// </summary>
-    public void DelayDo(Action action, float delaySeconds)
+    public IStateToken<int> DelayDo(Action action, float delaySeconds)
     {
         if (action == null)
         {
-            return;
+            return null;
         }
-        states.Add(new State
+        State s = new State
         {
             dueTime = currentTime + Math.Max(0f, delaySeconds),
             order = nextOrder++,
             action = action,
-        });
+        };
+        states.Add(s);
+        return s;
     }
 
     /// <summary>
@@ -83,8 +95,10 @@ public class STimeStateTracker
             // 任务里调用了StopAllState时，剩下的任务也一并取消
             if (generation != startGeneration)
             {
-                break;
+                s.state = 2;
+                continue;
             }
+            s.state = 1;
             s.action();
         }
     }
@@ -94,6 +108,10 @@ public class STimeStateTracker
     /// </summary>
     public void StopAllState()
     {
+        foreach (State s in states)
+        {
+            s.state = 2;
+        }
         states.Clear();
         generation++;
     }

@@ -491,7 +491,7 @@ namespace ETHotfix
             // Clicks are ignored while paused, while choice is locked or during the prologue.
             // Choice is locked right away so a second click cannot land during the 0.3 s before
             // the pick is judged. New click handlers start disabled until SetCanChoice.
-            var clickContent = g.AddClickEvent().OnClick(() =>
+            var clickContent = Solraro.OtherEx.AddClickEvent(g).OnClick(() =>
             {
                 bool t = false;
                 if (isPause)

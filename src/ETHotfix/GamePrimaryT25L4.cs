@@ -739,9 +739,9 @@ namespace ETHotfix
             for (int i = 0; i < randomTextures.Count; i++)
             {
                 int index = UnityEngine.Random.Range(0, randomTextures.Count);
-                Texture2D temp = randomTextures[i];
+                Texture2D tempTexture = randomTextures[i];
                 randomTextures[i] = randomTextures[index];
-                randomTextures[index] = temp;
+                randomTextures[index] = tempTexture;
             }
             ban_dianchi1.GetComponent<Image>().sprite = Sprite.Create(randomTextures[0], new Rect(0, 0, randomTextures[0].width, randomTextures[0].height), new Vector2(0.5f, 0.5f));
             ban_dianchi2.GetComponent<Image>().sprite = Sprite.Create(randomTextures[1], new Rect(0, 0, randomTextures[1].width, randomTextures[1].height), new Vector2(0.5f, 0.5f));
@@ -1001,9 +1001,9 @@ namespace ETHotfix
             for (int i = 0; i < randomTextures.Count; i++)
             {
                 int index = UnityEngine.Random.Range(0, randomTextures.Count);
-                Texture2D temp = randomTextures[i];
+                Texture2D tempTexture = randomTextures[i];
                 randomTextures[i] = randomTextures[index];
-                randomTextures[index] = temp;
+                randomTextures[index] = tempTexture;
             }
             // Items placed in round 1 were reparented into ring slots and hidden. They are put
             // back into the tray column at local y 180, 52, -78 and -206, 128 to 130 units apart,
@@ -1260,9 +1260,9 @@ namespace ETHotfix
             for (int i = 0; i < randomTextures.Count; i++)
             {
                 int index = UnityEngine.Random.Range(0, randomTextures.Count);
-                Texture2D temp = randomTextures[i];
+                Texture2D tempTexture = randomTextures[i];
                 randomTextures[i] = randomTextures[index];
-                randomTextures[index] = temp;
+                randomTextures[index] = tempTexture;
             }
 
             ban_dianchi1.transform.parent = ban.transform;

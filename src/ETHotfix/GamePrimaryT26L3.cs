@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Solraro;
 using LitJson;
-using DataType = Solraro.DataType;
 
 namespace ETHotfix
 {

@@ -1040,7 +1040,7 @@ namespace ETHotfix
         /// </summary>
         bool IsPKMode()
         {
-            switch (ETHotfix.SingletonMono<ETHotfix.DataMgr>.Instance.GamePlayMode)
+            switch (SingletonMono<ETHotfix.DataMgr>.Instance.GamePlayMode)
             {
                 case ETHotfix.GamePlayModeEnum.Review:
                 case ETHotfix.GamePlayModeEnum.DayTask:
