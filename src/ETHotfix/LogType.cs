@@ -1,15 +1,10 @@
 namespace ETHotfix
 {
     /// <summary>
-    /// 订单日志的来源类型（WebMgr.AddOrderSuccessLog / AddOrderFailedLog 的 sourceType）。
-    /// Own class written from its callers (PayMidaDor, PayGanSu); in namespace ETHotfix it is found
-    /// before UnityEngine.LogType.
+    /// 订购日志的来源类型（sourceType），与其他渠道直接写的 "column" 相同
     /// </summary>
     public static class LogType
     {
-        /// <summary>
-        /// 栏目
-        /// </summary>
         public const string column = "column";
     }
 }
