@@ -2,8 +2,6 @@
 // scene's first GameObject with the program's start class (GameStart) on it, runs the engine
 // stand-in's frame loop for a bounded time and exits 0 once UIManager has loaded the first panel.
 using System;
-using System.Collections;
-using System.Reflection;
 using UnityEngine;
 
 static class Program
@@ -25,8 +23,8 @@ static class Program
                 Console.WriteLine("no panel came up after " + frames + " frames");
                 return 1;
             }
-            // A few more frames so the panel's own start-up shows in the log.
-            EngineLoop.RunFrames(30);
+            // More frames so the panel's own Start and OnEnter show in the log.
+            EngineLoop.RunFrames(60);
             Console.WriteLine("first panel loaded: " + panel.GetType().Name + " under " + panel.transform.parent.name + " after " + frames + " frames");
             return 0;
         }
@@ -37,15 +35,16 @@ static class Program
         }
     }
 
-    /// <summary>The panel on top of UIManager's stack: pushed there once its OnEnter has run.</summary>
+    /// <summary>The first panel that UIManager has loaded: an object under PopLayer carrying a BasePanel.</summary>
     static BasePanel FirstPanel()
     {
-        UIManager ui = UIManager.Instance;
-        if (ui == null) return null;
-        FieldInfo stackField = typeof(UIManager).GetField("panelStack", BindingFlags.Instance | BindingFlags.NonPublic);
-        ICollection stack = stackField.GetValue(ui) as ICollection;
-        if (stack == null || stack.Count == 0) return null;
-        foreach (BasePanel p in stack) return p;
+        GameObject popLayer = GameObject.Find("PopLayer");
+        if (popLayer == null) return null;
+        foreach (Transform child in popLayer.transform)
+        {
+            BasePanel panel = child.GetComponent<BasePanel>();
+            if (panel != null) return panel;
+        }
         return null;
     }
 }

@@ -23,11 +23,30 @@ public class GameStart : MonoBehaviour
 
         //管理器
         CreateManager<DoCoroutine>();
+        CreateManager<DebugConfigMgr>();
+        CreateManager<AndroidCallBack>();
         CreateManager<PlatformCallBack>();
+        CreateManager<NetCheck>();
+        CreateManager<WebConnector>();
+        CreateManager<UnityWebMgr>();
         CreateManager<LoginModule>();
+        CreateManager<ResMgr>();
         CreateManager<ResourcesMgr>();
+        CreateManager<AssetVersionUpdate>();
         CreateManager<DataMgr>();
+        CreateManager<ScoreDataMgr>();
+        CreateManager<PropDataMgr>();
+        CreateManager<PkQuestionMgr>();
+        CreateManager<MidadorConfigJsonMgr>();
+        CreateManager<MidadorPrizeCountConfig>();
         CreateManager<SoundComponent>();
+        CreateManager<SoundMgr>();
+        CreateManager<InputMgr>();
+        CreateManager<IntroduceMgr>();
+        CreateManager<GameTool>();
+        CreateManager<QRMgr>();
+        CreateManager<GameApplication>();
+        CreateManager<HomeQuit>();
         CreateManager<UIManager>();
     }
 
@@ -41,11 +60,19 @@ public class GameStart : MonoBehaviour
         login.paySdk.Init(OpenFirstPanel);
     }
 
+    /// <summary>
+    /// 管理器从同名预制体创建，挂在启动物体下，物体名即管理器名（原生回调按名字查找）
+    /// </summary>
     private T CreateManager<T>() where T : Component
     {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(transform, false);
-        return go.AddComponent<T>();
+        GameObject go = Instantiate(Resources.Load<GameObject>(typeof(T).Name), transform);
+        go.name = typeof(T).Name;
+        T manager = go.GetComponent<T>();
+        if (manager == null)
+        {
+            manager = go.AddComponent<T>();
+        }
+        return manager;
     }
 
     /// <summary>

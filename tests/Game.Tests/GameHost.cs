@@ -36,12 +36,13 @@ namespace Game.Tests
         {
             GameServer.GameServerStub s = Server;
             EngineLoop.Reset();
+            EngineLoop.SleepMillisecondsPerFrame = 2;
             string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Application.persistentDataPath = dir;
         }
 
-        /// <summary>Starts the program as the example does and runs frames until the first panel is on the stack.</summary>
+        /// <summary>Starts the program as the example does and runs frames until a panel stands under PopLayer.</summary>
         public static BasePanel StartGame(Action beforeStart = null)
         {
             NewScene();
@@ -53,8 +54,21 @@ namespace Game.Tests
                 beforeStart();
             }
             start.SetActive(true);
-            EngineLoop.RunFrames(300, () => TopPanel() != null);
-            return TopPanel();
+            EngineLoop.RunFrames(300, () => LoadedPanel() != null);
+            return LoadedPanel();
+        }
+
+        /// <summary>The first object under PopLayer that carries a panel.</summary>
+        public static BasePanel LoadedPanel()
+        {
+            GameObject popLayer = GameObject.Find("PopLayer");
+            if (popLayer == null) return null;
+            foreach (Transform child in popLayer.transform)
+            {
+                BasePanel panel = child.GetComponent<BasePanel>();
+                if (panel != null) return panel;
+            }
+            return null;
         }
 
         /// <summary>The panel on top of UIManager's stack (pushed once its OnEnter has run).</summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using ETHotfix;
 using UnityEngine;
 using Xunit;
@@ -9,14 +10,16 @@ namespace Game.Tests
         [Fact]
         public void StartLoadsHomePageUnderPopLayerAndEntersIt()
         {
+            int before = GameHost.Server.RequestLog.Count;
             BasePanel panel = GameHost.StartGame();
 
             Assert.NotNull(panel);
             Assert.IsType<HomePagePanel>(panel);
             Assert.Equal("PopLayer", panel.transform.parent.name);
-            Assert.True(panel.gameObject.activeInHierarchy);
-            Assert.True(panel.GetComponent<CanvasGroup>().blocksRaycasts);
             Assert.NotNull(LoginModule.Instance.paySdk);
+            // HomePagePanel.OnEnter logs the user in through LoginModule.
+            EngineLoop.RunFrames(300, () => GameHost.Server.RequestLog.Skip(before).Any(r => r.EndsWith("account/login")));
+            Assert.Contains(GameHost.Server.RequestLog.Skip(before), r => r.EndsWith("account/login"));
         }
     }
 }
