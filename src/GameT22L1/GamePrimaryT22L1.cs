@@ -93,7 +93,7 @@ namespace GameT22L1
             m_optionDic.Clear();
             for (int i = 0; i < timuItemArr.Length; i++)
             {
-                TiMu data = RandomATiMu(i);
+                Question data = RandomATiMu(i);
                 TiMuItem item = new TiMuItem();
                 item.data = data;
                 // Question i uses node "ti" + (i + 1), so index 0 maps to "ti1".
@@ -548,9 +548,9 @@ namespace GameT22L1
         /// Builds question i; some questions pick one of several prompts at random, and each prompt
         /// fixes its own correct option.
         /// </summary>
-        private TiMu RandomATiMu(int i)
+        private Question RandomATiMu(int i)
         {
-            TiMu data = new TiMu();
+            Question data = new Question();
 
 
             int r = 0;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using ETHotfix;
 using Spine.Unity;
 using DG.Tweening;
-using Debuger = Client.Debuger;
+using Debuger = ETModel.Debuger;
 using SolmeLia;
 
 namespace SolmeLia
