@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using DG.Tweening;
+using ETHotfix;
 
 public enum SwitchType {
     COLUMN,

@@ -106,7 +106,7 @@ public class GamePrimaryT20L5 : GameBasePanel
     {
         base.Start();
         GetGamePlayInfo();
-        StartTitleMgr.Instance.Init(StageTypeEnum.Primary, title, GradeEnum.T20, LevelEnum.L5);
+        StartTitleMgr.Instance.Init(StageTypeEnum.Primary, title, 20, 5);
         PlayTitleAnim();
         Invoke("PlayerLevelNameSound", 0.5f);
         SoundMgr.Instance.PlayClip(SoundEnum.gameBgm);
@@ -167,7 +167,7 @@ public class GamePrimaryT20L5 : GameBasePanel
     /// </summary>
     private void PlayerLevelNameSound()
     {
-        SoundMgr.Instance.PlayGameTitleSound(StageTypeEnum.Primary, GradeEnum.T20, LevelEnum.L5);
+        SoundMgr.Instance.PlayGameTitleSound(StageTypeEnum.Primary, 20, 5);
     }
 
     /// <summary>

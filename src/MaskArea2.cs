@@ -45,7 +45,7 @@ public class MaskArea2 : MonoBehaviour
             {
                 this.transparentMaskGameObjects.Add(item.gameObject);
             }
-            else if(item.maskType == maskAreaType.ui)
+            else if(item.maskType == maskAreaType.uiMask)
             {
                 this.uiMaskGameObjects.Add(item.gameObject);
             }

@@ -100,7 +100,7 @@ public class UIManager : SingletonMono<UIManager>
         StartCoroutine(PushPanelCoroutine(panelType, isDestroyPrevious, prams));
     }
 
-    public void PushPnl(UIPanelType panelType, UIPanelType hidePnl, bool isDestroyPrevious, object[] prams = null)
+    public void PushPnl(UIPanelType panelType, UIPanelType hidePnl, bool isDestroyPrevious = false, object[] prams = null)
     {
         StartCoroutine(PushPanelCoroutine(panelType, hidePnl, isDestroyPrevious, prams));
     }

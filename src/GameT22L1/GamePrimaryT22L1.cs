@@ -78,7 +78,7 @@ namespace GameT22L1
             ox_spine.transform.Find("cuo").GetComponent<Image>().material.shader = Shader.Find("UI/drawCuo");
 
             InitUI();
-            SingletonMono<SoundMgr>.Instance.PlayBGM("BGMGame1/BGMGame2", loop: true, v: 0.48f);
+            SingletonMono<SoundMgr>.Instance.PlayBGM("BGMGame1/BGMGame2", true, 0.48f);
             renwuAnim = renwu_spine.GetComponent<Spine.Unity.SkeletonGraphic>().AnimationState;
             // Both parts stay hidden until ShowTitle and NextGame switch them on.
             m_Part1Obj.SetActive(false);
@@ -188,7 +188,7 @@ namespace GameT22L1
             m_optionDic.TryGetValue(obj, out optionItem);
             if (optionItem != null)
             {
-                optionItem.DaiJi(false);
+                optionItem.PlayIdle(false);
             }
         }
         /// <summary>
@@ -234,9 +234,9 @@ namespace GameT22L1
         {
             currectCount++;
             HideCursor();
-            optionItem.tiMuItem.item1Obj.XiaoShi();
-            optionItem.tiMuItem.item2Obj.XiaoShi();
-            optionItem.tiMuItem.item3Obj.XiaoShi();
+            optionItem.tiMuItem.item1Obj.Disappear();
+            optionItem.tiMuItem.item2Obj.Disappear();
+            optionItem.tiMuItem.item3Obj.Disappear();
             for (int i = 0; i < liZiArr.Length; i++)
             {
                 // Option numbers start at 1 while the particle and arrow arrays start at 0, so
@@ -338,9 +338,9 @@ namespace GameT22L1
         {
             errorCount++;
             HideCursor();
-            optionItem.tiMuItem.item1Obj.XiaoShi();
-            optionItem.tiMuItem.item2Obj.XiaoShi();
-            optionItem.tiMuItem.item3Obj.XiaoShi();
+            optionItem.tiMuItem.item1Obj.Disappear();
+            optionItem.tiMuItem.item2Obj.Disappear();
+            optionItem.tiMuItem.item3Obj.Disappear();
             for (int i = 0; i < jianTouArr.Length; i++)
             {
                 if (i == optionItem.data - 1)
