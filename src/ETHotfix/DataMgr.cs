@@ -25,6 +25,8 @@ namespace ETHotfix
         //单元复习
         public static bool isUnitReview = false;
         public static bool isMapHome = false;
+        //网页栏目
+        public static bool isWebPnl = false;
         #endregion
 
 

@@ -252,11 +252,11 @@ namespace ETHotfix
 			Debug.Log("PayGanSu - PayExit - isSuccess:"+isSuccess);
 			if (isSuccess)
 			{
-				WebMgr.AddOrderSuccessLog(-1, LogType.column);
+				WebMgr.AddOrderSuccessLog(-1, LogPnlName.targetTypeColumn);
 			}
 			else
 			{
-				WebMgr.AddOrderFailedLog("free", responseContent, LogType.column);
+				WebMgr.AddOrderFailedLog("free", responseContent, LogPnlName.targetTypeColumn);
 			}
 
 			if (payResultEvent != null)

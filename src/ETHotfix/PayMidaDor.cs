@@ -233,12 +233,12 @@ namespace ETHotfix
 			Debug.Log("支付离开");
 			if (isSuccess)
 			{
-				WebMgr.AddOrderSuccessLog(-1, LogType.column);
+				WebMgr.AddOrderSuccessLog(-1, LogPnlName.targetTypeColumn);
 				SingletonMono<UIManager>.Instance.PushPanelAsync(UIPanelType.PopWindow, false, "订购成功！");
 			}
 			else
 			{
-				WebMgr.AddOrderFailedLog("free", responseContent, LogType.column);
+				WebMgr.AddOrderFailedLog("free", responseContent, LogPnlName.targetTypeColumn);
 			}
 		}
 		public void BeforeEnterOrderPnl()

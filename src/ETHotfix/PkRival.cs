@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using static ETHotfix.WebMgr;
+using static WebMgr;
 
 namespace ETHotfix
 {

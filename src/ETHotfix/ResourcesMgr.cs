@@ -332,6 +332,18 @@ namespace ETHotfix
 
             return go;
         }
+
+        /// <summary>
+        /// 实例化克隆对象，保留原对象的本地位置和缩放
+        /// </summary>
+        public static Transform InstantiateInstance(Transform obj, Transform parent)
+        {
+            if (null == obj)
+            {
+                return null;
+            }
+            return InstantiateInstance(obj, parent, obj.localPosition, obj.localScale);
+        }
         #endregion
         public void ResStopAllCoroutine()
         {

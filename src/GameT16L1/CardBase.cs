@@ -20,6 +20,7 @@ namespace GameT16L1
             Back_NotCtrl, // 背面不可控制
             Face_Ctrl,    // 正面可控制
             Face_NotCtrl, // 正面不可控制
+            Blank,        // 空白
         }
         protected CardStage _cardStage = CardStage.Face_Ctrl; //牌面状态，判断牌面的可否点击
         protected Image ban_fanmian;

@@ -59,6 +59,8 @@ namespace GameT22L1
         /// </summary>
         public void OnUpdate()
         {
+            //方向键在登记的相邻物体间移动选中
+            UINaviExtention.OnUpdate();
             if (SingletonMono<InputMgr>.Instance == null || !SingletonMono<InputMgr>.Instance.GetKeyDown(KeyCodeInput.Enter))
             {
                 return;
@@ -102,6 +104,7 @@ namespace GameT22L1
             }
             handlers.Clear();
             pointerHandlers.Clear();
+            UINaviExtention.Clear();
         }
     }
 }
