@@ -1,32 +1,32 @@
+using System.Collections.Generic;
+using Random = UnityEngine.Random;
+
 /// <summary>
-/// 随机工具
+/// 随机工具：从数组中不重复地随机取出若干个元素
 /// </summary>
 public static class RandomTool
 {
     /// <summary>
-    /// 从数组中不重复地随机取出 count 个元素，按抽取顺序返回（原数组不变）。
-    /// count 大于数组长度时取全部（即打乱整个数组），小于 0 时返回空数组。
+    /// Returns count distinct entries of source (distinct by position) in random order. A count
+    /// larger than source.Length is cut to source.Length; a count below 1 gives an empty array.
     /// </summary>
-    public static T[] GetRandomRange<T>(T[] arr, int count)
+    public static T[] GetRandomRange<T>(T[] source, int count)
     {
-        if (arr == null || count <= 0)
+        if (source == null || count < 1)
         {
             return new T[0];
         }
-        if (count > arr.Length)
+        if (count > source.Length)
         {
-            count = arr.Length;
+            count = source.Length;
         }
-        T[] pool = (T[])arr.Clone();
+        List<T> pool = new List<T>(source);
         T[] result = new T[count];
-        // 部分 Fisher-Yates：每次从未取过的部分中取一个放到前面
         for (int i = 0; i < count; i++)
         {
-            int j = UnityEngine.Random.Range(i, pool.Length);
-            T temp = pool[i];
-            pool[i] = pool[j];
-            pool[j] = temp;
-            result[i] = pool[i];
+            int k = Random.Range(0, pool.Count);
+            result[i] = pool[k];
+            pool.RemoveAt(k);
         }
         return result;
     }

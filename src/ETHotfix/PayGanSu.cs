@@ -252,11 +252,11 @@ namespace ETHotfix
 			Debug.Log("PayGanSu - PayExit - isSuccess:"+isSuccess);
 			if (isSuccess)
 			{
-				WebMgr.AddOrderSuccessLog(-1, LogPnlName.targetTypeColumn);
+				WebMgr.AddOrderSuccessLog(-1, LogType.column);
 			}
 			else
 			{
-				WebMgr.AddOrderFailedLog("free", responseContent, LogPnlName.targetTypeColumn);
+				WebMgr.AddOrderFailedLog("free", responseContent, LogType.column);
 			}
 
 			if (payResultEvent != null)

@@ -334,15 +334,11 @@ namespace ETHotfix
         }
 
         /// <summary>
-        /// 实例化克隆对象，保留原对象的本地位置和缩放
+        /// 实例化克隆对象，放在父节点原点，缩放为1
         /// </summary>
         public static Transform InstantiateInstance(Transform obj, Transform parent)
         {
-            if (null == obj)
-            {
-                return null;
-            }
-            return InstantiateInstance(obj, parent, obj.localPosition, obj.localScale);
+            return InstantiateInstance(obj, parent, Vector3.zero, Vector3.one);
         }
         #endregion
         public void ResStopAllCoroutine()
