@@ -132,7 +132,6 @@ public class iTween : MonoBehaviour
             // The start scale is taken when the delay is over, as iTween does
             started = true;
             from = transform.localScale;
-            elapsed = delay;
         }
         float t = time <= 0 ? 1f : (elapsed - delay) / time;
         if (t < 1f)
