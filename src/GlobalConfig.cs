@@ -121,6 +121,13 @@ public class GlobalConfig : SingletonMono<GlobalConfig>
     public DeveloperNpcLevel developerNpcLevel;
     public DeveloperNpcUnitEnd developerNpcUnitEnd;
     public WXConfig wx = new WXConfig();
+    //应用在平台上的代码
+    public string appCode;
+    //下载的安装包存放目录
+    public string LocalAPKPath
+    {
+        get { return Application.persistentDataPath; }
+    }
 
     public void Start()
 	{
