@@ -11,6 +11,8 @@ static class Program
         GameServer.GameServerStub server = new GameServer.GameServerStub();
         server.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+        // The fixed addresses the code names (order authentication) answer from this machine too.
+        Environment.SetEnvironmentVariable("GAME_SERVER_HOSTS", "trade.example:5000");
         Console.WriteLine("server stand-in at " + server.Url);
         try
         {

@@ -26,6 +26,8 @@ namespace Game.Tests
                     server = new GameServer.GameServerStub();
                     server.Start();
                     Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+                    // The fixed addresses the code names (order authentication) answer from this machine too.
+                    Environment.SetEnvironmentVariable("GAME_SERVER_HOSTS", "trade.example:5000");
                 }
                 return server;
             }

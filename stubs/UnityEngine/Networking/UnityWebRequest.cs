@@ -290,9 +290,33 @@ namespace UnityEngine.Networking
             return null;
         }
 
+        /// <summary>
+        /// Like a hosts file: the setting GAME_SERVER_HOSTS lists host[:port] names (comma separated)
+        /// that this machine answers for; a request to one of them goes to the authority of the
+        /// setting GAME_SERVER_URL instead (the game's server stand-in).
+        /// </summary>
+        internal static Uri MapHost(Uri target)
+        {
+            string hosts = Environment.GetEnvironmentVariable("GAME_SERVER_HOSTS");
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+            if (string.IsNullOrEmpty(hosts) || string.IsNullOrEmpty(server)) return target;
+            foreach (string entry in hosts.Split(','))
+            {
+                string host = entry.Trim();
+                if (host.Length == 0) continue;
+                if (string.Equals(host, target.Authority, StringComparison.OrdinalIgnoreCase) || string.Equals(host, target.Host, StringComparison.OrdinalIgnoreCase))
+                {
+                    Uri local = new Uri(server, UriKind.Absolute);
+                    UriBuilder b = new UriBuilder(target) { Scheme = local.Scheme, Host = local.Host, Port = local.Port };
+                    return b.Uri;
+                }
+            }
+            return target;
+        }
+
         HttpRequestMessage BuildMessage()
         {
-            Uri target = new Uri(urlValue, UriKind.Absolute);
+            Uri target = MapHost(new Uri(urlValue, UriKind.Absolute));
             if (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps) throw new UriFormatException("unsupported scheme " + target.Scheme);
             HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(string.IsNullOrEmpty(method) ? kHttpVerbGET : method.ToUpperInvariant()), target);
             if (uploadHandler != null && uploadHandler.data != null)
