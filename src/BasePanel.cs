@@ -11,6 +11,10 @@ public class BasePanel : MonoBehaviour
     protected CanvasGroup canvasGroup;
     //当前选中的按钮，界面恢复时重新选中
     protected Button currentBtn;
+    //界面入栈时收到的参数
+    protected object[] getParams;
+    //为 true 时界面才响应按键（界面各自在就绪后置为 true）
+    protected bool isEnable;
 
     protected virtual void Awake()
     {
@@ -23,6 +27,10 @@ public class BasePanel : MonoBehaviour
     }
 
     protected virtual void OnDestroy()
+    {
+    }
+
+    protected virtual void Update()
     {
     }
 
@@ -44,6 +52,8 @@ public class BasePanel : MonoBehaviour
     public virtual void OnEnter(params object[] prams)
     {
         InitCanvasGroup();
+        getParams = prams;
+        isEnable = false;
         gameObject.SetActive(true);
         canvasGroup.blocksRaycasts = true;
         canvasGroup.interactable = true;
@@ -76,6 +86,22 @@ public class BasePanel : MonoBehaviour
     {
         canvasGroup.blocksRaycasts = false;
         canvasGroup.interactable = false;
+    }
+
+    /// <summary>
+    /// 返回键：由界面各自处理
+    /// </summary>
+    public virtual void OnBackHandler()
+    {
+    }
+
+    /// <summary>
+    /// 等待支付等回调时关闭/打开界面交互
+    /// </summary>
+    public void SetPanelInteractable(bool isInteractable)
+    {
+        canvasGroup.interactable = isInteractable;
+        canvasGroup.blocksRaycasts = isInteractable;
     }
 
     /// <summary>
