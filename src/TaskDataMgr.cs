@@ -108,7 +108,7 @@ public class TaskDataMgr : Singleton<TaskDataMgr>
     {
         WebMgr.TaskInfoGet(new GetAllTaskInfoRequest
         {
-            userid = ETHotfix.ID.usrId,
+            userid = ID.usrId,
             channel = AppConfig.channel,
         },
         delegate (GetAllTaskInfoResponse response) {
@@ -191,7 +191,7 @@ public class TaskDataMgr : Singleton<TaskDataMgr>
         Debuger.Log("设置任务" + (index + 1) + "的进度progress:" + completeProgress);
         UpdateTaskInfoRequest req = new UpdateTaskInfoRequest()
         {
-            userid = ETHotfix.ID.usrId,
+            userid = ID.usrId,
             taskid = (index + 1).ToString(),
             progress = completeProgress
         };
@@ -250,7 +250,7 @@ public class TaskDataMgr : Singleton<TaskDataMgr>
         Debuger.Log("设置任务" + (index + 1) + "的进度,progress" + completeProgress);
         UpdateTaskInfoRequest req = new UpdateTaskInfoRequest()
         {
-            userid = ETHotfix.ID.usrId,
+            userid = ID.usrId,
             taskid = (index + 1).ToString(),
             progress = completeProgress
         };
@@ -283,7 +283,7 @@ public class TaskDataMgr : Singleton<TaskDataMgr>
 
         WebMgr.TaskReceived(new ReceieveTaskRewardRequest
         {
-            userid = ETHotfix.ID.usrId,
+            userid = ID.usrId,
             taskid = (index + 1).ToString()
         },
         delegate (ReceieveTaskRewardResponse response) {

@@ -93,7 +93,7 @@ namespace ETHotfix
         {
             if (IsLoading == true) return;
             DataMgr.isOrderPnl = false;
-            SingletonMono<LoginModule>.Instance.paySdk.PayAction();
+            SingletonMono<LoginModule>.Instance.paySdk.PayAction(null);
             velvovioFinshPnl.gameObject.SetActive(true);
             SetPanelInteractable(false);
         }

@@ -314,6 +314,11 @@ namespace ETHotfix
         /// <param name="localPosition"></param>
         /// <param name="localScale"></param>
         /// <returns></returns>
+        public static Transform InstantiateInstance(Transform obj, Transform parent)
+        {
+            return InstantiateInstance(obj, parent, Vector3.zero, Vector3.one);
+        }
+
         public static Transform InstantiateInstance(Transform obj, Transform parent, Vector3 localPosition,
                                              Vector3 localScale)
         {

@@ -34,7 +34,7 @@ public class WebConnector : SingletonMono<WebConnector> {
 	/// </summary>
 	/// <param name="url">请求地址</param>
 	/// <param name="action">返回WWW的回调函数</param>
-	public void HttpGetServer(string url,Action<WWW> action,Action<byte[]> action2){
+	public void HttpGetServer(string url,Action<WWW> action,Action<byte[]> action2 = null){
 		// When offline, polling stops and the offline panel is shown; no callback is called,
 		// including the error callback.
 		if(Application.internetReachability.Equals(NetworkReachability.NotReachable))

@@ -218,7 +218,7 @@ public class Pay
         PlatformStub.UnitySendMessage(CallbackObject, "PayCallBack", CallbackJson(CommandAuth, 0, AuthContent()));
     }
 
-    public void TryPayNeimenggu(string productCode, string payReqCode)
+    public void TryPayNeimenggu(string productCode, int payReqCode)
     {
         currentItem = productCode ?? currentItem;
         SendPay();
