@@ -64,7 +64,7 @@ public enum maskAreaType
     transparent = 3, //透明区域
 }
 /// <summary>
-/// Null = 0 is what an unset field reads as. Numbers run without gaps up to 57; add new panels
+/// Null = 0 is what an unset field reads as. Numbers run without gaps up to 74; add new panels
 /// after the last one.
 /// </summary>
 public enum UIPanelType
@@ -128,4 +128,21 @@ public enum UIPanelType
     GansuTestGame=55,
     OrderLormero=56,
     OrderNeimengguLormero = 57,
+    ServiceTip = 58,
+    PrivateTip = 59,
+    DownloadTips = 60,
+    Login = 61,
+    MidadorActivityInfo = 62,
+    MidadorActivityOver = 63,
+    MidadorActivityGot = 64,
+    MidadorActivityRule = 65,
+    MidadorActivityScan = 66,
+    MidadorActivityHome822 = 67,
+    MidadorActivityRule822 = 68,
+    MidadorActivityGet822 = 69,
+    MidadorActivityGetFinsih822 = 70,
+    MidadorActivityGetFinishPop822 = 71,
+    MidadorActivityNoEnough822 = 72,
+    MidadorActivityScan822 = 73,
+    MidadorActivityStarsNo822 = 74,
 }

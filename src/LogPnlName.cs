@@ -45,4 +45,9 @@ public class LogPnlName
 	public static string pk_column = "20180920_pk_column";
 	public static string store_column = "20180920_store_column";
 	public static string dayTask_column = "20180920_dayTask_column";
+	public static string letter_column = "letter_column";
+	public static string NL_PersonalCenter_column = "NL_PersonalCenter_column";
+	public static string NL_Wechatlogin_column = "NL_Wechatlogin_column";
+	public static string DGSL_activity = "DGSL_activity";
+	public static string XRCGYL_activity = "XRCGYL_activity";
 }

@@ -247,7 +247,7 @@ public class SoundMgr : SingletonMono<SoundMgr>
     /// A finished daily task gives the next-day clip. A task not yet accessed gives XiongGuoTalk.
     /// Otherwise one of SoundXGTips1 to 3 plays. The callback goes to SoundComponent unchanged.
     /// </summary>
-    public void PlayXGDayTaskTips(System.Action callback) {
+    public void PlayXGDayTaskTips(System.Action callback = null) {
         if (!DataMgr.Instance.GetIsFinishDayTask()) {
             if (!DataMgr.Instance.IsAccessDayTask) {
                 PlayClipCallBack("XiongGuoTalk",callback);
