@@ -96,12 +96,11 @@ public class BasePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// 等待支付等回调时关闭/打开界面交互
+    /// 界面是否可交互（订购等待支付结果时关闭）
     /// </summary>
-    public void SetPanelInteractable(bool isInteractable)
+    public void SetPanelInteractable(bool interactable)
     {
-        canvasGroup.interactable = isInteractable;
-        canvasGroup.blocksRaycasts = isInteractable;
+        canvasGroup.interactable = interactable;
     }
 
     /// <summary>

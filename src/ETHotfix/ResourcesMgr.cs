@@ -314,11 +314,6 @@ namespace ETHotfix
         /// <param name="localPosition"></param>
         /// <param name="localScale"></param>
         /// <returns></returns>
-        public static Transform InstantiateInstance(Transform obj, Transform parent)
-        {
-            return InstantiateInstance(obj, parent, Vector3.zero, Vector3.one);
-        }
-
         public static Transform InstantiateInstance(Transform obj, Transform parent, Vector3 localPosition,
                                              Vector3 localScale)
         {
@@ -336,6 +331,14 @@ namespace ETHotfix
             go.transform.localScale = localScale;
 
             return go;
+        }
+
+        /// <summary>
+        /// 实例化克隆对象，放在父节点原点，缩放为1
+        /// </summary>
+        public static Transform InstantiateInstance(Transform obj, Transform parent)
+        {
+            return InstantiateInstance(obj, parent, Vector3.zero, Vector3.one);
         }
         #endregion
         public void ResStopAllCoroutine()
