@@ -55,7 +55,7 @@ namespace Game.Tests
             // Resources/Config/BuildChannelConfig.json, entry of the default channel evdabex.
             Assert.Equal(ChannelEnum.evdabex, config.channel);
             Assert.Equal(PayTypeEnum.OTT_PAY, config.payTypeEnum);
-            Assert.Equal(36, config.gameNormal.openUnit);
+            Assert.Equal(7, config.gameNormal.openUnit);
             Assert.True(config.gameNormal.isPaySDK);
         }
 

@@ -56,7 +56,7 @@ namespace Game.Tests
         // Fault: WebMgr.Authen (src/WebMgr.cs) posts to the fixed address
         // http://trade.example:5000/v1/united/order/auth, not under PathUtility's server root, so the
         // request never reaches the server stand-in: NoNet is pushed and the answer never comes.
-        [Fact(Skip = "WebMgr.Authen's fixed trade.example address does not reach the server stand-in; see report")]
+        [Fact]
         public void AuthenticationOfAnUnpaidUserAnswersNotOrdered()
         {
             GameHost.StartGame();
