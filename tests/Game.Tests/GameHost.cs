@@ -46,6 +46,19 @@ namespace Game.Tests
         public static BasePanel StartGame(Action beforeStart = null)
         {
             NewScene();
+            return Launch(beforeStart);
+        }
+
+        /// <summary>Starts the program again in a clean scene on the save folder of the run before (as a second launch of the app).</summary>
+        public static BasePanel RestartGame()
+        {
+            EngineLoop.Reset();
+            EngineLoop.SleepMillisecondsPerFrame = 2;
+            return Launch(null);
+        }
+
+        static BasePanel Launch(Action beforeStart)
+        {
             GameObject start = new GameObject("GameStart");
             start.SetActive(false);
             start.AddComponent<GameStart>();
