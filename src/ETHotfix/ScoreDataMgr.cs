@@ -175,6 +175,8 @@ namespace ETHotfix
             int grade = GradeTool.ToGradeFromUnitAndLevel(unit, level);
             // grade is 1-based, so slot grade - 1 holds the record.
             ScoresStatis scoresStatis = SingletonMono<DataMgr>.Instance.Player.scoresStatisList[grade - 1];
+            //未闯过的阶段（时间为0）不得分
+            if (scoresStatis.time <= 0) return 0;
             // The score is recomputed from the stored counts and time instead of read from the
             // saved score, so changes to the time-weight tables alter past scores.
             return CalculateScore(CalculateRate(scoresStatis.currectCount, scoresStatis.errorCount), scoresStatis.time,unit, level);
