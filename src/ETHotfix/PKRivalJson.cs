@@ -8,6 +8,18 @@ namespace ETHotfix
         public int min;
         public int max;
         public int IQ;
+
+        public PKRivalConfig()
+        {
+        }
+
+        public PKRivalConfig(int brain, int min, int max, int IQ)
+        {
+            this.brain = brain;
+            this.min = min;
+            this.max = max;
+            this.IQ = IQ;
+        }
     }
 
     /// <summary>
