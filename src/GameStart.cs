@@ -48,6 +48,28 @@ public class GameStart : MonoBehaviour
         CreateManager<GameApplication>();
         CreateManager<HomeQuit>();
         CreateManager<UIManager>();
+
+        //远程配置表（从资源服务器下载）
+        CreateManager<HomePageConfigJson>();
+        CreateManager<HomePageButtomBtnsConfigJson>();
+        CreateManager<HomePageLogicConfigJson>();
+        CreateManager<HomePageJudgeConfigJson>();
+        CreateManager<HomePageMathConfigJson>();
+        CreateManager<HomePageMemoryConfigJson>();
+        CreateManager<HomePageObserveConfigJson>();
+        CreateManager<HeadImageJsonMgr>();
+        CreateManager<SkinJsonMgr>();
+        CreateManager<ShopGoodJsonMgr>();
+        CreateManager<ChannelPriceJsonMgr>();
+        CreateManager<PKRivalJson>();
+        CreateManager<PKGameRemveJsonMgr>();
+        CreateManager<ParentTalkJsonMgr>();
+        CreateManager<GameNpcTalkAnimMgr>();
+        CreateManager<GameNpcTalkTextMgr>();
+        CreateManager<UnitNpcTalkAnimMgr>();
+        CreateManager<UnitNpcTalkTextMgr>();
+        CreateManager<UnitEndNpcTalkAnimMgr>();
+        CreateManager<UnitEndNpcTalkTextMgr>();
     }
 
     void Start()
