@@ -124,7 +124,7 @@ public partial class WeixingOperation : MonoBehaviour
         StartJianquan(PayOtt.instance.jianquanAction);
     }
 
-    public IEnumerator Login3(WxLoginUI wxLoginUi)
+    public IEnumerator Login3(AccountInformationUI wxLoginUi)
     {
         yield return WidBindUid();
         yield return UpdateBindUidandDeviceCode();
