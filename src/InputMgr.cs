@@ -24,7 +24,7 @@ public class InputMgr : SingletonMono<InputMgr>
         // 渠道配置决定Home键，没有对应渠道时不响应
         if (SingletonMono<GlobalConfig>.Instance != null)
         {
-            enableHomeKey = BaseJson<ChannelConfigJsonMgr, ChannelComfigJson>.Instance.IsHomeKey(SingletonMono<GlobalConfig>.Instance.channel);
+            enableHomeKey = BaseJson<ChannelConfigJsonMgr, ChannelConfigJson>.Instance.IsHomeKey(SingletonMono<GlobalConfig>.Instance.channel);
         }
     }
 

@@ -446,7 +446,7 @@ public class UIManager : SingletonMono<UIManager>
     /// </summary>
     public void PushPkHome(bool isDestroy = false)
     {
-        string pnlName = BaseJson<ChannelConfigJsonMgr, ChannelComfigJson>.Instance.GetPkHomePanel(GlobalConfig.Instance.channel);
+        string pnlName = BaseJson<ChannelConfigJsonMgr, ChannelConfigJson>.Instance.GetPkHomePanel(GlobalConfig.Instance.channel);
         // Opens nothing if the channel's home bundle is not in local storage.
         if (!ResMgr.Instance.LocalBundleExist(pnlName))
         {

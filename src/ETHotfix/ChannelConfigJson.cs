@@ -14,7 +14,7 @@ namespace ETHotfix
         }
 
 
-        public class ChannelConfigJsonMgr : BaseJson<ChannelConfigJsonMgr, ChannelComfigJson>
+        public class ChannelConfigJsonMgr : BaseJson<ChannelConfigJsonMgr, ChannelConfigJson>
         {
                 public ChannelConfigJsonMgr() : base(PathUtility.mChannelConfigJson)
                 { }
