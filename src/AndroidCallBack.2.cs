@@ -1,9 +1,10 @@
 using System;
+using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 
 /// <summary>
-/// AndroidCallBack 的其余部分：微信、支付宝、小米账号与支付、安装包。
+/// AndroidCallBack 的其余部分：微信、支付宝、小米账号与支付、安装包，原生层保存的用户id（UID）与设备码（DC）。
 /// 调用交给安卓原生层（NativePlatform），原生层的结果以消息回到下面的 On*Result 方法
 /// </summary>
 public partial class AndroidCallBack
@@ -14,6 +15,9 @@ public partial class AndroidCallBack
     public Action<XiaoMiResponse> XiaoMiLoginCallback;
     //第三方支付结果json
     public Action<string> ThirdPayCallback;
+    //等待原生层回答的 GetUID / GetDC 回调，按请求顺序回答
+    private readonly Queue<Action<string>> getUIDCallbacks = new Queue<Action<string>>();
+    private readonly Queue<Action<string>> getDCCallbacks = new Queue<Action<string>>();
 
     public void SetWXAppId(string appId)
     {
@@ -66,7 +70,73 @@ public partial class AndroidCallBack
         NativePlatform.XiaoMiPay(userId, paramStr);
     }
 
+    /// <summary>
+    /// 把用户id保存到原生层
+    /// </summary>
+    public void SetUID(string uid)
+    {
+        NativePlatform.SetUID(uid);
+    }
+
+    /// <summary>
+    /// 向原生层取保存的用户id，结果（没有时为空字符串）交给 callback
+    /// </summary>
+    public void GetUID(Action<string> callback)
+    {
+        getUIDCallbacks.Enqueue(callback);
+        NativePlatform.GetUID();
+    }
+
+    /// <summary>
+    /// 把设备码保存到原生层
+    /// </summary>
+    public void SetDC(string deviceCode)
+    {
+        NativePlatform.SetDC(deviceCode);
+    }
+
+    /// <summary>
+    /// 向原生层取保存的设备码，结果交给 callback
+    /// </summary>
+    public void GetDC(Action<string> callback)
+    {
+        getDCCallbacks.Enqueue(callback);
+        NativePlatform.GetDC();
+    }
+
     #region 原生层回调
+    /// <summary>
+    /// GetUID 的结果：保存的用户id，空字符串表示没有
+    /// </summary>
+    public void OnGetUIDResult(string uid)
+    {
+        Debug.Log("AndroidCallBack-OnGetUIDResult:" + uid);
+        if (getUIDCallbacks.Count > 0)
+        {
+            Action<string> callback = getUIDCallbacks.Dequeue();
+            if (callback != null)
+            {
+                callback(uid ?? string.Empty);
+            }
+        }
+    }
+
+    /// <summary>
+    /// GetDC 的结果：保存的设备码
+    /// </summary>
+    public void OnGetDCResult(string deviceCode)
+    {
+        Debug.Log("AndroidCallBack-OnGetDCResult:" + deviceCode);
+        if (getDCCallbacks.Count > 0)
+        {
+            Action<string> callback = getDCCallbacks.Dequeue();
+            if (callback != null)
+            {
+                callback(deviceCode ?? string.Empty);
+            }
+        }
+    }
+
     /// <summary>
     /// 微信登录结果：授权code，空字符串表示失败
     /// </summary>

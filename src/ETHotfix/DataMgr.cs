@@ -10,7 +10,7 @@ namespace ETHotfix
     /// Per-player state holder: reads and writes Info, pushes changes to the web service and raises
     /// events only after the server answers with code 0.
     /// </summary>
-    public class DataMgr : SingletonMono<DataMgr>
+    public partial class DataMgr : SingletonMono<DataMgr>
     {
         #region 成员变量
         //ui界面

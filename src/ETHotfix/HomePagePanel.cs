@@ -969,7 +969,7 @@ namespace ETHotfix
             }
         }
 
-        void InitUsrInfo()
+        public void InitUsrInfo()
         {
             nickName.text = DataMgr.Instance.GetNickName();
             int headImgIndex = DataMgr.Instance.GetHeadImg();

@@ -8,7 +8,7 @@ using System.Text;
 using UnityEngine;
 namespace ETHotfix
 {
-    class PayOtt :IPaySdk, IPayPanel
+    partial class PayOtt :IPaySdk, IPayPanel
     {
         #region 泛型
 
@@ -38,6 +38,7 @@ namespace ETHotfix
         #region SdkApi
         public PayOtt()
         {
+            instance = this;
         }
 
 

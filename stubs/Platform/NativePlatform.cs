@@ -2,7 +2,9 @@
 // the WeChat SDK (login, account login, share, pay), Alipay, the Xiaomi account and pay SDK, and
 // the package installer. None of them is installed here: WeChat reports "not installed", logins
 // come back without a code, pays come back unpaid, and installs do nothing. Answers go to the
-// GameObject "AndroidCallBack" one frame later, as UnitySendMessage would deliver them.
+// GameObject "AndroidCallBack" one frame later, as UnitySendMessage would deliver them. The native
+// side also keeps the account user id and device code the game stores (SetUID/SetDC, kept in
+// PlatformStub) and answers GetUID/GetDC with them (an empty user id when none was stored).
 using UnityEngine;
 
 public static class NativePlatform
@@ -13,6 +15,8 @@ public static class NativePlatform
     public const string WXLoginResult = "OnWXLoginResult";
     public const string XiaoMiLoginResult = "OnXiaoMiLoginResult";
     public const string ThirdPayResult = "OnThirdPayResult";
+    public const string GetUIDResult = "OnGetUIDResult";
+    public const string GetDCResult = "OnGetDCResult";
 
     private static string wxAppId = string.Empty;
 
@@ -69,6 +73,30 @@ public static class NativePlatform
     public static void XiaoMiPay(string userId, string paramStr)
     {
         SendPayResult("xiaomi");
+    }
+
+    /// <summary>Stores the account user id on the device.</summary>
+    public static void SetUID(string uid)
+    {
+        PlatformStub.KeptUserId = uid;
+    }
+
+    /// <summary>Answers the stored account user id (empty string when none).</summary>
+    public static void GetUID()
+    {
+        PlatformStub.UnitySendMessage(CallbackObject, GetUIDResult, PlatformStub.KeptUserId);
+    }
+
+    /// <summary>Stores the device code on the device.</summary>
+    public static void SetDC(string deviceCode)
+    {
+        PlatformStub.KeptDeviceCode = deviceCode;
+    }
+
+    /// <summary>Answers the stored device code (the device's own one until another was stored).</summary>
+    public static void GetDC()
+    {
+        PlatformStub.UnitySendMessage(CallbackObject, GetDCResult, PlatformStub.KeptDeviceCode);
     }
 
     /// <summary>No package installer here.</summary>

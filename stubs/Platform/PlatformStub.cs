@@ -1,7 +1,9 @@
 // Stand-in for the device and billing service behind the game (the Android/iOS native side: the
 // channel billing SDK, WeChat, Alipay, Xiaomi account, package installer, device ids). None of it
 // exists here. This stand-in answers "not installed" for WeChat and the other apps, gives a stable
-// device code, and answers every billing call "unpaid". Only a test's own call
+// device code, and answers every billing call "unpaid". It also keeps the account user id and the
+// device code that the game stores on the native side (AndroidCallBack.SetUID/SetDC): the user id is
+// empty until the game stores one. Only a test's own call
 // (PlatformStub.SetPaidForTest(true)) makes billing answer "paid". Answers that the native side
 // sends back into the game (UnitySendMessage) are delivered one frame later, by name, to the
 // receiving GameObject (for example "AndroidCallBack").
@@ -46,6 +48,23 @@ public static class PlatformStub
     public static string DeviceCode
     {
         get { return "DC" + Hash(SystemInfo.deviceUniqueIdentifier).Substring(0, 14).ToUpperInvariant(); }
+    }
+
+    private static string keptUserId = string.Empty;
+    private static string keptDeviceCode;
+
+    /// <summary>Account user id the native side keeps for the game: empty until stored (SetUID).</summary>
+    public static string KeptUserId
+    {
+        get { return keptUserId; }
+        set { keptUserId = value ?? string.Empty; }
+    }
+
+    /// <summary>Device code the native side keeps for the game: DeviceCode until another is stored (SetDC).</summary>
+    public static string KeptDeviceCode
+    {
+        get { return string.IsNullOrEmpty(keptDeviceCode) ? DeviceCode : keptDeviceCode; }
+        set { keptDeviceCode = value; }
     }
 
     /// <summary>The UUID the native side reports, until SaveUUID stores another one.</summary>
@@ -117,7 +136,7 @@ public static class PlatformStub
         }
     }
 
-    /// <summary>Forgets the queue and the paid flag (between tests).</summary>
+    /// <summary>Forgets the queue, the paid flag and the kept ids (between tests).</summary>
     public static void Reset()
     {
         lock (pending)
@@ -126,6 +145,8 @@ public static class PlatformStub
             sent.Clear();
         }
         paid = false;
+        keptUserId = string.Empty;
+        keptDeviceCode = null;
     }
 
     private static string Hash(string s)
