@@ -592,9 +592,10 @@ namespace GameServer
         {
             GameUser u = UserOf(s, r);
             if (u == null) return NoUser.DeepClone();
+            // brainChange is the size of the change; type 1 is a lost match, which lowers the score (not below 0).
             int change = Int(r, "brainChange");
-            if (u.brainScore + change < 0) return Fail("脑力不足");
-            u.brainScore += change;
+            if (Int(r, "type") == 1) change = -Math.Abs(change);
+            u.brainScore = Math.Max(0, u.brainScore + change);
             return Ok();
         }
 
@@ -602,18 +603,43 @@ namespace GameServer
         {
             GameUser u = UserOf(s, r);
             if (u == null) return NoUser.DeepClone();
+            // 用户的任务表：游戏任务表（随游戏发布的 Config/TaskJson.json）里的每个任务都有一行，按任务号排序
+            for (int i = 1; i <= TaskTableCount(); i++)
+            {
+                Task(u, i.ToString());
+            }
             JObject o = Ok();
-            o["taskList"] = new JArray(u.tasks.Values.OrderBy(t => t.taskid, StringComparer.Ordinal).Select(t => new JObject
+            o["taskList"] = new JArray(u.tasks.Values.OrderBy(t => TaskNumber(t.taskid)).ThenBy(t => t.taskid, StringComparer.Ordinal).Select(t => new JObject
             {
                 ["id"] = t.id,
                 ["taskid"] = t.taskid,
                 ["userid"] = u.userid,
-                ["isReceive"] = t.isReceive,
+                // The game reads isReceive 0 as "reward taken" (TaskDataMgr.TaskListWebGet), so a taken reward answers 0.
+                ["isReceive"] = t.isReceive == 1 ? 0 : 1,
                 ["progress"] = t.progress,
                 ["channel"] = t.channel,
                 ["orderStatrus"] = string.Empty
             }));
             return o;
+        }
+
+        private static int? taskTableCount;
+
+        /// <summary>Number of rows in the game's task table (Resources/Config/TaskJson.json next to the program), 0 if absent.</summary>
+        private static int TaskTableCount()
+        {
+            if (taskTableCount == null)
+            {
+                string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", "Config", "TaskJson.json");
+                taskTableCount = System.IO.File.Exists(file) ? JArray.Parse(System.IO.File.ReadAllText(file)).Count : 0;
+            }
+            return taskTableCount.Value;
+        }
+
+        private static int TaskNumber(string taskid)
+        {
+            int n;
+            return int.TryParse(taskid, out n) ? n : int.MaxValue;
         }
 
         private static TaskRecord Task(GameUser u, string taskid)
