@@ -316,24 +316,8 @@ namespace ETHotfix
                 Finish(callBack, false);
                 return;
             }
-            if (onWait != null)
-            {
-                onWait();
-            }
-            SingletonMono<PlatformCallBack>.Instance.WXLoginCallback = (code) =>
-            {
-                if (onWaitEnd != null)
-                {
-                    onWaitEnd();
-                }
-                if (string.IsNullOrEmpty(code))
-                {
-                    Debug.Log("LoginModule-微信登录取消或失败");
-                    Finish(callBack, false);
-                    return;
-                }
-                ThirdPartyLogin("wechat", code, null, null, callBack);
-            };
+            SingletonMono<PlatformCallBack>.Instance.WXLoginCallback = (code) => OnThirdPartyAccount("wechat", code, null, null, callBack, onWaitEnd);
+            StartWait(onWait);
             SingletonMono<PlatformCallBack>.Instance.WXLogin();
         }
 
@@ -347,23 +331,8 @@ namespace ETHotfix
                 Finish(callBack, false);
                 return;
             }
-            if (onWait != null)
-            {
-                onWait();
-            }
-            SingletonMono<PlatformCallBack>.Instance.AppleLoginCallback = (appleId) =>
-            {
-                if (onWaitEnd != null)
-                {
-                    onWaitEnd();
-                }
-                if (string.IsNullOrEmpty(appleId))
-                {
-                    Finish(callBack, false);
-                    return;
-                }
-                ThirdPartyLogin("apple", appleId, null, null, callBack);
-            };
+            SingletonMono<PlatformCallBack>.Instance.AppleLoginCallback = (appleId) => OnThirdPartyAccount("apple", appleId, null, null, callBack, onWaitEnd);
+            StartWait(onWait);
             SingletonMono<PlatformCallBack>.Instance.AppleLogin();
         }
 
@@ -377,24 +346,39 @@ namespace ETHotfix
                 Finish(callBack, false);
                 return;
             }
+            SingletonMono<PlatformCallBack>.Instance.XiaoMiLoginCallback = (response) =>
+            {
+                bool hasAccount = response != null && response.uid != 0;
+                OnThirdPartyAccount("xiaomi", hasAccount ? response.uid.ToString() : null, hasAccount ? response.nickName : null, hasAccount ? response.headImg : null, callBack, onWaitEnd);
+            };
+            StartWait(onWait);
+            SingletonMono<PlatformCallBack>.Instance.XiaoMiLogin(false);
+        }
+
+        private static void StartWait(Action onWait)
+        {
             if (onWait != null)
             {
                 onWait();
             }
-            SingletonMono<PlatformCallBack>.Instance.XiaoMiLoginCallback = (response) =>
+        }
+
+        /// <summary>
+        /// 第三方账号返回：结束等待；账号为空（取消或失败）时 callBack(false)，否则用该账号登录
+        /// </summary>
+        private void OnThirdPartyAccount(string loginType, string thirdId, string nickname, string headImage, Action<bool> callBack, Action onWaitEnd)
+        {
+            if (onWaitEnd != null)
             {
-                if (onWaitEnd != null)
-                {
-                    onWaitEnd();
-                }
-                if (response == null || response.uid == 0)
-                {
-                    Finish(callBack, false);
-                    return;
-                }
-                ThirdPartyLogin("xiaomi", response.uid.ToString(), response.nickName, response.headImg, callBack);
-            };
-            SingletonMono<PlatformCallBack>.Instance.XiaoMiLogin(false);
+                onWaitEnd();
+            }
+            if (string.IsNullOrEmpty(thirdId))
+            {
+                Debug.Log("LoginModule-" + loginType + "登录取消或失败");
+                Finish(callBack, false);
+                return;
+            }
+            ThirdPartyLogin(loginType, thirdId, nickname, headImage, callBack);
         }
 
         /// <summary>
