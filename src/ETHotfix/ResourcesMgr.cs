@@ -13,7 +13,7 @@ namespace ETHotfix
     /// <summary>
     /// 资源管理
     /// </summary>
-    public class ResourcesMgr : SingletonMono<ResourcesMgr>
+    public partial class ResourcesMgr : SingletonMono<ResourcesMgr>
     {
 
         #region 服务器下载方法
