@@ -20,6 +20,8 @@ public class GameStart : MonoBehaviour
         canvas.SetParent(transform, false);
         new GameObject("BaseLayer").transform.SetParent(canvas, false);
         new GameObject("PopLayer").transform.SetParent(canvas, false);
+        //声音池，SoundComponent 按名字查找
+        new GameObject("SoundPool").transform.SetParent(transform, false);
 
         //管理器
         CreateManager<DoCoroutine>();

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using ETHotfix;
@@ -19,6 +20,7 @@ namespace Game.Tests
         static DeveloperGamePanel StartDeveloperGame(int unit, int level)
         {
             GameHost.NewScene();
+            ServeLessonArt(unit, level);
             GameObject start = new GameObject("GameStart");
             start.SetActive(false);
             start.AddComponent<GameStart>();
@@ -31,14 +33,23 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The second step of DeveloperGamePanel.OnEnter: the lesson bundle from ResourcesMgr into the
-        /// panel's LoadGame. The first step (SoundComponent.DownLoadSoundAssets) does not call back here:
-        /// a placeholder sound bundle's mainAsset is no AudioClip, so SoundComponent.DownLoadOver stops.
+        /// The server's blank art for one lesson, as stand-in bundle files: its title sound and its prefab.
         /// </summary>
-        static GameBasePanel LoadLesson(DeveloperGamePanel dgp, string gameName)
+        static void ServeLessonArt(int unit, int level)
         {
-            dgp.StartCoroutine(ResourcesMgr.Instance.LoadAssetbundleServerCrt<GameObject>(gameName, dgp.LoadGame));
-            EngineLoop.RunFrames(300, () => dgp.game.GetComponent<GameBasePanel>() != null);
+            string res = Path.Combine(GameHost.Server.ResourceFolder, "res");
+            Directory.CreateDirectory(res);
+            File.WriteAllText(Path.Combine(res, string.Format("GamePrimaryNameT{0}L{1}.ab", unit, level)), "placeholder:AudioClip");
+            File.WriteAllText(Path.Combine(res, string.Format("GamePrimaryT{0}L{1}.ab", unit, level)), "placeholder:GameObject");
+        }
+
+        /// <summary>
+        /// DeveloperGamePanel's own path (GameLoader: the sounds, then the lesson bundle) brings the
+        /// lesson under the panel.
+        /// </summary>
+        static GameBasePanel LoadLesson(DeveloperGamePanel dgp)
+        {
+            EngineLoop.RunFrames(600, () => dgp.game.GetComponent<GameBasePanel>() != null);
             return dgp.game.GetComponent<GameBasePanel>();
         }
 
@@ -54,7 +65,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(100, () => GameHost.Server.RequestLog.Skip(before).Any(r => r.EndsWith("res/GamePrimaryNameT3L1.ab")));
             Assert.Contains(GameHost.Server.RequestLog.Skip(before), r => r.EndsWith("res/GamePrimaryNameT3L1.ab"));
 
-            GameBasePanel lesson = LoadLesson(dgp, "GamePrimaryT3L1");
+            GameBasePanel lesson = LoadLesson(dgp);
 
             Assert.IsType<GamePrimaryT3L1>(lesson);
             Assert.Same(dgp.gameView, dgp.game.parent);
@@ -67,7 +78,7 @@ namespace Game.Tests
         public void GameOverInDayTaskSendsScoreAndStoresItInDataMgr()
         {
             DeveloperGamePanel dgp = StartDeveloperGame(3, 1);
-            GameBasePanel lesson = LoadLesson(dgp, "GamePrimaryT3L1");
+            GameBasePanel lesson = LoadLesson(dgp);
             bool logged = false;
             LoginModule.Instance.LoginGameUsr(DataMgr.Instance.Player, () => logged = true);
             EngineLoop.RunFrames(300, () => logged);

@@ -256,6 +256,7 @@ namespace UnityEngine
     {
         static readonly List<AssetBundle> loadedBundles = new List<AssetBundle>();
         string folder;
+        Type mainType;
         readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
         public static AssetBundle LoadFromFile(string path)
@@ -278,9 +279,24 @@ namespace UnityEngine
 
         public static AssetBundle LoadFromMemory(byte[] binary)
         {
-            AssetBundle b = new AssetBundle { folder = null, name = "memory" };
+            AssetBundle b = new AssetBundle { folder = null, name = "memory", mainType = PlaceholderType(binary) };
             loadedBundles.Add(b);
             return b;
+        }
+
+        /// <summary>
+        /// A stand-in bundle file (art is not shipped) is the text "placeholder:" followed by the Unity
+        /// type of its blank main asset, for example "placeholder:AudioClip"; any other content gives
+        /// a bundle whose main asset is a placeholder prefab.
+        /// </summary>
+        static Type PlaceholderType(byte[] binary)
+        {
+            const string marker = "placeholder:";
+            if (binary == null || binary.Length <= marker.Length) return null;
+            string text = System.Text.Encoding.UTF8.GetString(binary, 0, Math.Min(binary.Length, 80)).Trim();
+            if (!text.StartsWith(marker, StringComparison.Ordinal)) return null;
+            string typeName = text.Substring(marker.Length).Trim();
+            return typeof(Object).Assembly.GetTypes().FirstOrDefault(t => t.Namespace == "UnityEngine" && t.Name == typeName && typeof(Object).IsAssignableFrom(t));
         }
 
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
@@ -301,7 +317,7 @@ namespace UnityEngine
         /// <summary>The asset named after the bundle (its file name without extension), as old bundles built with a main asset had.</summary>
         public Object mainAsset
         {
-            get { return LoadAsset(Path.GetFileNameWithoutExtension(name ?? string.Empty)); }
+            get { return LoadAsset(Path.GetFileNameWithoutExtension(name ?? string.Empty), mainType ?? typeof(Object)); }
         }
 
         public Object LoadAsset(string assetName)

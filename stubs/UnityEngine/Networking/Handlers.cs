@@ -186,6 +186,7 @@ namespace UnityEngine.Networking
         internal override string Receive(byte[] body, UnityWebRequest request)
         {
             base.Receive(body, request);
+            if (request != null && request.responseCode >= 400) return null;
             bundle = AssetBundle.LoadFromMemory(body);
             if (bundle != null && request != null) bundle.name = Path.GetFileName(new Uri(request.url, UriKind.RelativeOrAbsolute).IsAbsoluteUri ? new Uri(request.url).AbsolutePath : request.url);
             return null;

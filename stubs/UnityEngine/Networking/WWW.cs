@@ -200,7 +200,7 @@ namespace UnityEngine
             get
             {
                 if (bundleValue != null) return bundleValue;
-                if (!WaitUntilDoneIfPossible() || request.isNetworkError) return null;
+                if (!WaitUntilDoneIfPossible() || request.isNetworkError || request.isHttpError) return null;
                 byte[] data = request.downloadHandler.data;
                 if (data == null || data.Length == 0) return null;
                 bundleValue = AssetBundle.LoadFromMemory(data);
