@@ -38,7 +38,7 @@ namespace Game.Tests
         {
             GameServer.GameServerStub s = Server;
             EngineLoop.Reset();
-            EngineLoop.SleepMillisecondsPerFrame = 2;
+            EngineLoop.SleepMillisecondsPerFrame = 4;
             string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Application.persistentDataPath = dir;
@@ -55,7 +55,7 @@ namespace Game.Tests
         public static BasePanel RestartGame()
         {
             EngineLoop.Reset();
-            EngineLoop.SleepMillisecondsPerFrame = 2;
+            EngineLoop.SleepMillisecondsPerFrame = 4;
             return Launch(null);
         }
 
