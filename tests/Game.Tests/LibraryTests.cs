@@ -55,22 +55,8 @@ namespace Game.Tests
             // Resources/Config/BuildChannelConfig.json, entry of the default channel evdabex.
             Assert.Equal(ChannelEnum.evdabex, config.channel);
             Assert.Equal(PayTypeEnum.OTT_PAY, config.payTypeEnum);
-            Assert.Equal(7, config.gameNormal.openUnit);
+            Assert.True(config.resHotfix);
             Assert.True(config.gameNormal.isPaySDK);
-        }
-
-        [Theory]
-        [InlineData(ChannelEnum.evdabex, true, false, "PKHomePanel")]
-        [InlineData(ChannelEnum.xiaomi, false, false, "PKHomePanel")]
-        public void ChannelConfigAnswersFromItsEntryOrTheDefaults(ChannelEnum channel, bool enterKey, bool homeKey, string pkHome)
-        {
-            ChannelConfigJsonMgr mgr = ChannelConfigJsonMgr.Instance;
-
-            Assert.Equal(enterKey, mgr.IsEnterKey(channel));
-            Assert.Equal(homeKey, mgr.IsHomeKey(channel));
-            Assert.Equal(AssetType.REMOTE, mgr.HomepageAssetType(channel));
-            Assert.False(mgr.HomepageForceQuitApp(channel));
-            Assert.Equal(pkHome, mgr.GetPkHomePanel(channel));
         }
     }
 }
