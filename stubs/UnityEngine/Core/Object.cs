@@ -48,7 +48,8 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return name + " (" + GetType().FullName + ")";
+            Component component = this as Component;
+            return (component != null ? component.name : name) + " (" + GetType().FullName + ")";
         }
 
         static bool IsAlive(Object o)
