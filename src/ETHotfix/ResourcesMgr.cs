@@ -82,27 +82,15 @@ namespace ETHotfix
             }
         }
         /// <summary>
-        /// 从资源服务器下载一个资源包并取出主资源交给 callback，下载中通过 progress 报告 0..100
+        /// 从资源服务器下载一个资源包并取出主资源交给 callback，开始和结束时通过 progress 报告 0 和 100
         /// </summary>
         public IEnumerator Download<T>(string bundleName, Action<T, string> callback, Action<int, string> progress = null) where T : UnityEngine.Object
         {
-            string url = PathUtility.assetbundleServer + bundleName + ".ab";
-            if (SingletonMono<GlobalConfig>.Instance.assetLog)
-                Debug.Log("Download request url:" + url);
-            using (DownloadItem<T> dd = new DownloadItem<T>(url, 0, 0, 0, 3, bundleName, callback))
-            {
-                dd.LoadCompletedEvent += DownLoadOver;
-                dd.Start(false);
-                while (!dd.CheckIsDone())
-                {
-                    if (progress != null)
-                        progress((int)(dd.www.progress * 100), bundleName);
-                    yield return null;
-                }
-                if (progress != null)
-                    progress(100, bundleName);
-                dd._FireLoadCompleted();
-            }
+            if (progress != null)
+                progress(0, bundleName);
+            yield return LoadAssetbundleServerCrt(bundleName, callback);
+            if (progress != null)
+                progress(100, bundleName);
         }
 
         void DownLoadOver<T>(DownloadItem<T> item, Action<AssetBundle> returnABcallBack) where T : UnityEngine.Object
