@@ -61,18 +61,7 @@ namespace ETHotfix
         /// </summary>
         public void GetCoin(Action callback)
         {
-            Singleton<WebMgr>.Instance.Login(new LoginRequest
-            {
-                version = Application.version,
-                apkVersion = AppConfig.apkVersion,
-                city = AppConfig.city,
-                channel = AppConfig.channel,
-                appVersion = AppConfig.appVersion,
-                platform = AppConfig.platform,
-                userid = ID.usrId,
-                orderStatus = AppConfig.orderStatus,
-                ip = AppConfig.ip
-            }, response =>
+            Singleton<WebMgr>.Instance.Login(LoginModule.NewLoginRequest(ID.usrId), response =>
             {
                 if (response.code == 0)
                 {

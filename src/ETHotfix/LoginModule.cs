@@ -59,18 +59,7 @@ namespace ETHotfix
         private void SendLogin(Info info, Action callBack)
         {
             string usrId = ID.usrId;
-            Singleton<WebMgr>.Instance.Login(new LoginRequest
-            {
-                version = Application.version,
-                apkVersion = AppConfig.apkVersion,
-                city = AppConfig.city,
-                channel = AppConfig.channel,
-                appVersion = AppConfig.appVersion,
-                platform = AppConfig.platform,
-                userid = usrId,
-                orderStatus = AppConfig.orderStatus,
-                ip = AppConfig.ip
-            }, (response) =>
+            Singleton<WebMgr>.Instance.Login(NewLoginRequest(usrId), (response) =>
             {
                 if (response.code != 0)
                 {
@@ -85,6 +74,25 @@ namespace ETHotfix
                     callBack();
                 }
             });
+        }
+
+        /// <summary>
+        /// 本设备与渠道的登录请求
+        /// </summary>
+        public static LoginRequest NewLoginRequest(string usrId)
+        {
+            return new LoginRequest
+            {
+                version = Application.version,
+                apkVersion = AppConfig.apkVersion,
+                city = AppConfig.city,
+                channel = AppConfig.channel,
+                appVersion = AppConfig.appVersion,
+                platform = AppConfig.platform,
+                userid = usrId,
+                orderStatus = AppConfig.orderStatus,
+                ip = AppConfig.ip
+            };
         }
 
         /// <summary>
