@@ -162,37 +162,7 @@ namespace UnityEngine.UI
 
         public override void OnMove(AxisEventData eventData)
         {
-            if (!IsActive() || !IsInteractable())
-            {
-                base.OnMove(eventData);
-                return;
-            }
-            bool horizontal = axis == 0;
-            switch (eventData.moveDir)
-            {
-                case MoveDirection.Left:
-                    if (horizontal && FindSelectableOnLeft() == null) Set(reverseValue ? value + stepSize : value - stepSize);
-                    else base.OnMove(eventData);
-                    break;
-                case MoveDirection.Right:
-                    if (horizontal && FindSelectableOnRight() == null) Set(reverseValue ? value - stepSize : value + stepSize);
-                    else base.OnMove(eventData);
-                    break;
-                case MoveDirection.Up:
-                    if (!horizontal && FindSelectableOnUp() == null) Set(reverseValue ? value - stepSize : value + stepSize);
-                    else base.OnMove(eventData);
-                    break;
-                case MoveDirection.Down:
-                    if (!horizontal && FindSelectableOnDown() == null) Set(reverseValue ? value + stepSize : value - stepSize);
-                    else base.OnMove(eventData);
-                    break;
-            }
-        }
-
-        public void SetDirection(Direction direction, bool includeRectLayouts)
-        {
-            m_Direction = direction;
-            UpdateVisuals();
+            ValueStepper.Move(this, eventData, axis == 0, reverseValue, value, stepSize, v => Set(v), base.OnMove);
         }
     }
 
@@ -329,37 +299,44 @@ namespace UnityEngine.UI
 
         public override void OnMove(AxisEventData eventData)
         {
-            if (!IsActive() || !IsInteractable())
+            ValueStepper.Move(this, eventData, axis == 0, reverseValue, value, stepSize, v => Set(v), base.OnMove);
+        }
+    }
+
+    /// <summary>
+    /// Slider 与 Scrollbar 共用：方向键沿自身的轴、且那一侧没有可导航的控件时改变数值，否则按导航移动焦点
+    /// </summary>
+    static class ValueStepper
+    {
+        internal static void Move(Selectable owner, AxisEventData eventData, bool horizontal, bool reverse, float value, float step, Action<float> set, Action<AxisEventData> baseMove)
+        {
+            if (!owner.IsActive() || !owner.IsInteractable())
             {
-                base.OnMove(eventData);
+                baseMove(eventData);
                 return;
             }
-            bool horizontal = axis == 0;
+            bool alongAxis;
+            Selectable neighbour;
+            bool increase;
             switch (eventData.moveDir)
             {
                 case MoveDirection.Left:
-                    if (horizontal && FindSelectableOnLeft() == null) Set(reverseValue ? value + stepSize : value - stepSize);
-                    else base.OnMove(eventData);
+                    alongAxis = horizontal; neighbour = owner.FindSelectableOnLeft(); increase = reverse;
                     break;
                 case MoveDirection.Right:
-                    if (horizontal && FindSelectableOnRight() == null) Set(reverseValue ? value - stepSize : value + stepSize);
-                    else base.OnMove(eventData);
+                    alongAxis = horizontal; neighbour = owner.FindSelectableOnRight(); increase = !reverse;
                     break;
                 case MoveDirection.Up:
-                    if (!horizontal && FindSelectableOnUp() == null) Set(reverseValue ? value - stepSize : value + stepSize);
-                    else base.OnMove(eventData);
+                    alongAxis = !horizontal; neighbour = owner.FindSelectableOnUp(); increase = !reverse;
                     break;
                 case MoveDirection.Down:
-                    if (!horizontal && FindSelectableOnDown() == null) Set(reverseValue ? value + stepSize : value - stepSize);
-                    else base.OnMove(eventData);
+                    alongAxis = !horizontal; neighbour = owner.FindSelectableOnDown(); increase = reverse;
                     break;
+                default:
+                    return;
             }
-        }
-
-        public void SetDirection(Direction direction, bool includeRectLayouts)
-        {
-            m_Direction = direction;
-            UpdateVisuals();
+            if (alongAxis && neighbour == null) set(increase ? value + step : value - step);
+            else baseMove(eventData);
         }
     }
 }
